@@ -1,10 +1,8 @@
 using UnityEngine;
-using Dot.GameEngine;
-using Dot.GameEngine.Enums;
 using DG.Tweening;
 
 //作为弹出类的基类
-public class BasePopRoot : BaseRoot {
+public partial class BasePopRoot : BaseRoot {
 	public UIWidget bkImage;
 	public BoxCollider bkCollider;
 	public override void Close()

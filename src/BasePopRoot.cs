@@ -1,14 +1,13 @@
 using UnityEngine;
-using UnityEngine.UI;
 /// <summary>
 /// 顯示在Pop位置的UI基底
 /// </summary>
-public class BasePopRoot : BaseRoot {
+public partial class BasePopRoot : BaseRoot {
 
     /// <summary>
     /// 關閉介面
     /// </summary>
-    public virtual void Close()
+    public void publicClose()
     {
         // Only this call hands the popup to ScreenManager, so overrides must call base for the
         // popup to close.

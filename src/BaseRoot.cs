@@ -107,5 +107,24 @@ public class BaseRoot : MonoBehaviour
         return isSpecial_leave;
     }
 
+    public virtual void Open()
+    {
+        onOpen();
+    }
+
+    public virtual void Close()
+    {
+        onClose();
+    }
+
+    public virtual void onOpen()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public virtual void onClose()
+    {
+    }
+
 
 }

@@ -10,8 +10,8 @@ public class Border : MonoBehaviour {
 			if (!MonoSingleton<GameManager>.Instance.getGameOver ()
 			    && !MonoSingleton<GameManager>.Instance.getPlayer ().getInvincible ()) {
 				MonoSingleton<GameManager>.Instance.Die ();
-				// Only STAR-mode deaths below level 19 are logged, with the level number plus one.
-				if (MonoSingleton<GameManager>.Instance.getGameMode () == GameManager.GameMode.STAR
+				// Only ENDLESS-mode deaths below level 19 are logged, with the level number plus one.
+				if (MonoSingleton<GameManager>.Instance.getGameMode () == GameMode.ENDLESS
 				    && GameData.Instance.getLevelNum() < 19) {
 					// The grandparent of the parent is taken as the level, so this border must sit
 					// three levels deep; its name goes with the event.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Dreamteck.Splines;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using DG.Tweening;
 using System;
 
@@ -577,7 +576,7 @@ public class GameManager : MonoSingleton<GameManager>
         if (mode == GameMode.REDBALL)
         {
             //还要使用的是球
-            if (player.getShape() == Shape.circle)
+            if (player.getShape() == Shape.CIRCLE)
             {
                 if (isEat)
                 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Dot.GameEngine;
-using Dot.GameEngine.Enums;
 
 public class GamePauseRoot : BasePopRoot {
 	public SimpleUIButton musicSwitch;

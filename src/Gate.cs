@@ -120,7 +120,7 @@ public class Gate : MonoBehaviour
                         MonoSingleton<GameManager>.Instance.Die();
 
                         //打log
-                        if (MonoSingleton<GameManager>.Instance.getGameMode() == GameManager.GameMode.LEVEL && GameData.Instance.getLevelNum() < 19)
+                        if (MonoSingleton<GameManager>.Instance.getGameMode() == GameMode.ENDLESS && GameData.Instance.getLevelNum() < 19)
                         {
                             Transform road = transform.parent.parent;
                             FlurryManager.Instance.Log(FlurryManager.LEVEL, "level_deathpoint_" + (GameData.Instance.getLevelNum() + 1) + "_" + MonoSingleton<GameManager>.Instance.getRoadNum(), road.name);

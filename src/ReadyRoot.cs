@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dot.GameEngine.Std;
 
 public class ReadyRoot : BaseRoot {
 	public UILabel contentLabel;//根据level显示不同的目标字符串
