@@ -5,7 +5,7 @@ using DG.Tweening;
 public class CameraController : MonoBehaviour
 {
 
-    private Player player;
+    public Player player;
     private Vector3 distance;
     private Vector3 offset;
     private Vector3 origin_angles;

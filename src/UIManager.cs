@@ -1,0 +1,338 @@
+using UnityEngine;
+
+/// <summary>
+/// Leads the player through the screens: start-up to home, the level run and its result screens,
+/// revive by video, pause, the challenges, the store, the daily reward and the rate prompt.
+/// Screens change through ScreenManager.ShowScreen, popups through ShowPop.
+/// </summary>
+public class UIManager : MonoBehaviour
+{
+    public LoadingRoot loadingRoot;
+    public HomeRoot homeRoot;
+    public GameStartRoot gameStartRoot;
+    public ReadyRoot readyRoot;
+    public GameOverRoot gameOverRoot;
+    public LevelGameOverRoot levelGameOverRoot;
+    public GamePauseRoot gamePauseRoot;
+    public OptionsRoot optionsRoot;
+    public ChallengesRoot challengesRoot;
+    public StoreRoot storeRoot;
+    public DailyRoot dailyRoot;
+    public UnlockRoot unlockRoot;
+    public PreRateRoot preRateRoot;
+    public RateRoot rateRoot;
+
+    // Deaths since the program started; HomeRoot needs 5 of them for the first challenge red dot.
+    public int death_num;
+    // Set when a daily reward is due at start-up; HomeRoot turns it into Daily() when it comes in.
+    public bool canShowDaily;
+
+    bool isLoadingComplete;
+    // Revives in the current run; the result screens offer the revive video only before the first.
+    int revive_num;
+
+    public void CompleteLoading()
+    {
+        if (isLoadingComplete)
+        {
+            return;
+        }
+        isLoadingComplete = true;
+
+        // A reward is due when today's claim is open and fewer than seven days are collected.
+        canShowDaily = Platform.InternalGetBonusCount() >= 0 && GameData.Instance.GetLoginNum() < 7;
+
+        // The game screen is set up for a level run from the start, so its road signs exist before
+        // a challenge's first road change (GameStartRoot.setRoadNum walks them).
+        gameStartRoot.Init();
+
+        ScreenManager screenManager = ScreenManager.Instance;
+        // The loading root is on screen from the scene's start without having come in; register it
+        // as the current screen first so that it leaves.
+        if (screenManager.current == null)
+        {
+            screenManager.ShowScreen(loadingRoot);
+        }
+        screenManager.ShowScreen(homeRoot);
+
+        // HomeRoot.OnEnable normally takes the flag; this covers a home root that was already
+        // enabled.
+        if (canShowDaily)
+        {
+            canShowDaily = false;
+            Daily();
+        }
+    }
+
+    public void Daily()
+    {
+        ScreenManager.Instance.ShowPop(dailyRoot);
+    }
+
+    /// <summary>
+    /// Home's play button: a level run.
+    /// </summary>
+    public void Play()
+    {
+        GameManager gameManager = GameManager.Instance;
+        if (gameManager.getGameStart())
+        {
+            return;
+        }
+        // After a challenge the mode is set back to the level run, which restarts the roads;
+        // already in ENDLESS nothing is rebuilt.
+        gameManager.SetGameMode(GameMode.ENDLESS);
+        revive_num = 0;
+        gameStartRoot.Init(GameMode.ENDLESS);
+        // GameStart runs before the screen comes in, so the guide it asks for on the first runs
+        // plays as the screen is enabled.
+        gameManager.GameStart();
+        ScreenManager.Instance.ShowScreen(gameStartRoot);
+    }
+
+    /// <summary>
+    /// A challenge ended: won (the complete state is already set on gameOverRoot) or lost.
+    /// </summary>
+    public void GameOver(bool isComplete)
+    {
+        if (!isComplete)
+        {
+            death_num++;
+        }
+        ShowResult(gameOverRoot, !isComplete);
+    }
+
+    /// <summary>
+    /// A level run ended, by a death or at the level's end.
+    /// </summary>
+    public void LevelGameOver()
+    {
+        Player player = GameManager.Instance.getPlayer();
+        bool isDeath = player != null && player.getDie();
+        if (isDeath)
+        {
+            death_num++;
+        }
+        ShowResult(levelGameOverRoot, isDeath);
+    }
+
+    void ShowResult(BaseRoot resultRoot, bool isDeath)
+    {
+        ScreenManager.Instance.ShowScreen(resultRoot);
+        if (isDeath && revive_num == 0)
+        {
+            // countDown is private to each result root; it shows the video button for five
+            // seconds.
+            resultRoot.gameObject.SendMessage("countDown");
+        }
+    }
+
+    /// <summary>
+    /// The result screens' video button.
+    /// </summary>
+    public void ReviveVideo()
+    {
+        // 0 tells Platform.VideoAdsClosedCallBack, the Android side's answer, to revive as well.
+        Platform.VideoAdsType = 0;
+        AdsManager.Instance.playVideoAds(gameObject, "adsFunc", AdsManager.VIDEO_TYPE_INDEX.VIDEO_INDEX0);
+    }
+
+    public void adsFunc(SendInfo info)
+    {
+        Platform.VideoAdsType = -1;
+        if (info.isScucc)
+        {
+            Revive();
+        }
+    }
+
+    public void Revive()
+    {
+        GameManager gameManager = GameManager.Instance;
+        Player player = gameManager.getPlayer();
+        // Only a dead ball revives, once per death, even when both video answers arrive.
+        if (!gameManager.getGameOver() || player == null || !player.getDie())
+        {
+            return;
+        }
+        revive_num++;
+        gameOverRoot.CancelCountDown();
+        levelGameOverRoot.CancelCountDown();
+
+        gameManager.Revive();
+        ScreenManager.Instance.ShowScreen(gameStartRoot);
+        gameStartRoot.Revive();
+
+        // 使用场合：每次复活或在皮肤界面显示时 (GameData.JudgeSkinUnlocked)
+        unlockRoot.Init(GameData.Instance.JudgeSkinUnlocked());
+    }
+
+    /// <summary>
+    /// The result screens' restart / next button: the same mode again; after a won challenge its
+    /// next level, after a completed level the next level.
+    /// </summary>
+    public void Restart()
+    {
+        BaseRoot current = ScreenManager.Instance.current;
+        if (current != gameOverRoot && current != levelGameOverRoot)
+        {
+            return;
+        }
+        gameOverRoot.CancelCountDown();
+        levelGameOverRoot.CancelCountDown();
+
+        GameManager gameManager = GameManager.Instance;
+        GameMode mode = gameManager.getGameMode();
+        revive_num = 0;
+        if (mode == GameMode.ENDLESS)
+        {
+            // GameData's level number was raised when the level was completed, so this is the
+            // next level then.
+            gameManager.Restart();
+            gameStartRoot.Init(mode);
+        }
+        else
+        {
+            // Init hides the challenge labels that SetGameMode fills. ChallengesRoot.LevelUp has
+            // raised the mode's level on a win.
+            gameStartRoot.Init(mode);
+            gameManager.SetGameMode(mode, getChallengeLevel(mode));
+        }
+        gameManager.GameStart();
+        ScreenManager.Instance.ShowScreen(gameStartRoot);
+    }
+
+    /// <summary>
+    /// Back to the home screen from the result screens and the challenge menu.
+    /// </summary>
+    public void Home()
+    {
+        gameOverRoot.CancelCountDown();
+        levelGameOverRoot.CancelCountDown();
+
+        // The ball goes back to the start of a fresh level run.
+        GameManager gameManager = GameManager.Instance;
+        if (gameManager.getGameMode() != GameMode.ENDLESS)
+        {
+            gameManager.SetGameMode(GameMode.ENDLESS);
+        }
+        else
+        {
+            gameManager.Restart();
+        }
+
+        ScreenManager.Instance.ShowScreen(homeRoot);
+
+        GameData data = GameData.Instance;
+        if (!data.getRate() && data.getShowRateDay() != -1 && data.GetPlayNum() >= data.getShowRateDay())
+        {
+            ScreenManager.Instance.ShowPop(preRateRoot);
+        }
+    }
+
+    /// <summary>
+    /// The in-game pause button.
+    /// </summary>
+    public void Pause()
+    {
+        GameManager gameManager = GameManager.Instance;
+        if (!gameManager.getGameStart() || gameManager.getGameOver() || gameManager.getGamePause())
+        {
+            return;
+        }
+        gameManager.Pause();
+        Platform.ShowAdsBanner();
+        ScreenManager.Instance.ShowPop(gamePauseRoot);
+    }
+
+    public void Challenges()
+    {
+        // The red dot asks the player to look at the challenges; it has done its job.
+        homeRoot.challengeRedPoint.gameObject.SetActive(false);
+        ScreenManager.Instance.ShowScreen(challengesRoot);
+    }
+
+    /// <summary>
+    /// The confirm popup's button: sets the chosen mode up at the card's level and shows the goal
+    /// on the ready screen.
+    /// </summary>
+    public void StartChallenge()
+    {
+        GameMode mode = challengesRoot.mode;
+        if (mode == GameMode.ENDLESS)
+        {
+            return;
+        }
+        challengesRoot.CloseConfirm();
+        revive_num = 0;
+        gameStartRoot.Init(mode);
+        GameManager.Instance.SetGameMode(mode, getChallengeLevel(mode));
+        readyRoot.Init(challengesRoot.target_text);
+        ScreenManager.Instance.ShowScreen(readyRoot);
+    }
+
+    /// <summary>
+    /// A tap on the ready screen starts the challenge run.
+    /// </summary>
+    public void ReadyStart()
+    {
+        if (ScreenManager.Instance.current != readyRoot || GameManager.Instance.getGameStart())
+        {
+            return;
+        }
+        GameManager.Instance.GameStart();
+        ScreenManager.Instance.ShowScreen(gameStartRoot);
+    }
+
+    public void Store()
+    {
+        ScreenManager.Instance.ShowScreen(storeRoot);
+        // 使用场合：每次复活或在皮肤界面显示时 (GameData.JudgeSkinUnlocked)
+        unlockRoot.Init(GameData.Instance.JudgeSkinUnlocked());
+    }
+
+    /// <summary>
+    /// The store's back button: saves the choices, puts a changed ball or trail on the player, then
+    /// home.
+    /// </summary>
+    public void StoreBack()
+    {
+        bool wheelChanged = storeRoot.SaveWheelNum();
+        bool trailChanged = storeRoot.SaveTrailNum();
+        Player player = GameManager.Instance.getPlayer();
+        if (wheelChanged)
+        {
+            ResourceManager.Instance.ReloadBall();
+            if (player != null)
+            {
+                player.UpdateWheel();
+            }
+        }
+        if (trailChanged)
+        {
+            ResourceManager.Instance.ReloadTrail();
+            if (player != null)
+            {
+                player.UpdateTrail();
+            }
+        }
+        storeRoot.CloseView();
+        ScreenManager.Instance.ShowScreen(homeRoot);
+    }
+
+    public void Rate()
+    {
+        ScreenManager.Instance.ShowPop(rateRoot);
+    }
+
+    public void RateNotReally()
+    {
+        GameData.Instance.addShowRateDay();
+    }
+
+    int getChallengeLevel(GameMode mode)
+    {
+        // Capped at 4 as ChallengesRoot.ShowConfirm caps it: the goal tables have five entries.
+        return Mathf.Min(4, challengesRoot.level[(int)mode - 1]);
+    }
+}
