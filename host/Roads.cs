@@ -54,7 +54,7 @@ namespace Host
             }
             s.mode_speedup_roads = new SplineComputer[4];
             for (int i = 0; i < 4; i++)
-                s.mode_speedup_roads[i] = Make("speedup_" + (i + 1), SpeedUp(i % 2 == 1), roadMaterial);
+                s.mode_speedup_roads[i] = Make("speedup_" + (i + 1), SpeedUp(i), roadMaterial);
             return s;
         }
 
@@ -113,17 +113,20 @@ namespace Host
                 .Building(60).Building(180);
         }
 
-        /// <summary>SCORE: a row every 15 units; the centre lane is always a special rectangle.</summary>
+        /// <summary>
+        /// SCORE: a row every 30 units: a plain rectangle in the centre (2 points an eat, short of
+        /// the goal in time), a special rectangle on one side (each special in a row raises every
+        /// later eat by one), another shape on the other side; the special changes side each row.
+        /// </summary>
         static Spec Score(int variant)
         {
+            GT[] others = { GT.YELLOW, GT.GREEN, GT.PURPLE };
             Spec s = new Spec(variant % 2 == 1).Shape(15, TT.RED);
             int k = 0;
-            for (float z = 30; z <= 225; z += 15, k++)
+            for (float z = 30; z <= 210; z += 30, k++)
             {
-                if ((k + variant) % 2 == 0)
-                    s.Row(z, G(-Lane, GT.RED, special: true), G(0, GT.RED, special: true), G(Lane, GT.GREEN));
-                else
-                    s.Row(z, G(-Lane, GT.YELLOW), G(0, GT.RED, special: true), G(Lane, GT.RED, special: true));
+                float side = k % 2 == 0 ? -Lane : Lane;
+                s.Row(z, G(side, GT.RED, special: true), G(0, GT.RED), G(-side, others[(k + variant) % 3]));
             }
             return s.Building(120);
         }
@@ -162,34 +165,50 @@ namespace Host
                 .Building(120);
         }
 
-        /// <summary>TRANSFORM: nine shape gates, each followed by a centre gate of its shape.</summary>
+        /// <summary>
+        /// TRANSFORM: eight shape gates, each followed by a centre gate of its shape: twice the
+        /// three other shapes in an order of the variant's, then the rectangle, so every shape gate
+        /// changes the ball's colour (the ball starts, and each road ends, as a rectangle).
+        /// </summary>
         static Spec Transforms(int variant)
         {
+            int[][] orders = { new[] { 1, 2, 3 }, new[] { 2, 3, 1 }, new[] { 3, 1, 2 }, new[] { 1, 3, 2 }, new[] { 3, 2, 1 } };
             Spec s = new Spec(false);
-            int k = variant;
-            for (float z = 20; z <= 220; z += 25, k++)
+            for (int k = 0; k < 8; k++)
             {
-                int shape = k % 4;
+                float z = 20 + 25 * k;
+                int shape = k % 4 == 3 ? 0 : orders[variant % orders.Length][k % 4];
                 s.Shape(z, (TT)shape);
                 s.Row(z + 12, G(0, (GT)shape));
             }
             return s.Building(120);
         }
 
-        /// <summary>SPEEDUP: speed pads in every lane, a few rectangle gates and diamonds.</summary>
-        static Spec SpeedUp(bool mirror)
+        // SPEEDUP's prefabs 0..3 by length: each level's roads (CHALLENGE8_ROAD_LIST) at the
+        // mode's speed of 85 take longer than its CHALLENGE8_LIMITED_TIME (32, 36, 47, 50, 63 s).
+        static readonly float[] SpeedUpLengths = { 1440f, 1440f, 1200f, 1720f };
+
+        /// <summary>
+        /// SPEEDUP: a long road whose time limit is beaten only by taking speed pads (each saves
+        /// about 0.3 s), which lie in the side lanes every 120 units, changing side. Halfway
+        /// between two pads a row: a rectangle gate in the centre, another shape in the lane of the
+        /// next pad. The centre lane is safe all along.
+        /// </summary>
+        static Spec SpeedUp(int index)
         {
-            return new Spec(mirror)
-                .Shape(20, TT.RED)
-                .Pad(40, 0)
-                .Row(65, G(-Lane, GT.YELLOW), G(0, GT.RED))
-                .Pad(90, Lane)
-                .Row(115, G(-Lane, GT.RED), G(Lane, GT.RED))
-                .Pad(140, -Lane)
-                .Gems(150, -Lane, 3)
-                .Row(175, G(0, GT.RED, special: true))
-                .Pad(200, 0)
-                .Building(120);
+            float length = SpeedUpLengths[index];
+            Spec s = new Spec(index % 2 == 1, length).Shape(20, TT.RED);
+            int k = 0;
+            for (float z = 60; z <= length - 60; z += 120, k++)
+            {
+                float side = k % 2 == 0 ? -Lane : Lane;
+                s.Pad(z, side);
+                if (z + 60 < length - 20)
+                    s.Row(z + 60, G(0, GT.RED, special: k % 3 == 0), G(-side, k % 2 == 0 ? GT.YELLOW : GT.GREEN));
+                if (k % 4 == 1)
+                    s.Gems(z + 20, side, 3);
+            }
+            return s.Building(120).Building(length / 2);
         }
 
         // ---- the spec ------------------------------------------------------------------------
@@ -222,10 +241,12 @@ namespace Host
         {
             public readonly List<Item> items = new List<Item>();
             readonly bool mirror;
+            public readonly float length;
 
-            public Spec(bool mirror)
+            public Spec(bool mirror, float length = Length)
             {
                 this.mirror = mirror;
+                this.length = length;
             }
 
             float X(float x)
@@ -288,7 +309,7 @@ namespace Host
             for (int i = 0; i < pointCount; i++)
             {
                 SplinePoint p = new SplinePoint();
-                p.position = new Vector3(0, 0, Length * i / (pointCount - 1));
+                p.position = new Vector3(0, 0, spec.length * i / (pointCount - 1));
                 p.normal = Vector3.up;
                 points[i] = p;
             }
@@ -306,7 +327,7 @@ namespace Host
                 if (item.kind != Kind.Row && item.kind != Kind.Shape && item.kind != Kind.Door)
                     continue;
                 GameObject point = Prefabs.Node("Point(Clone)", go.transform, 0, 0, item.z);
-                road.percentList.Add(item.z / Length);
+                road.percentList.Add(item.z / spec.length);
                 switch (item.kind)
                 {
                     case Kind.Row:
@@ -366,13 +387,13 @@ namespace Host
                 }
             }
 
-            road.putJumpSet = Prefabs.Node("JumpSetPoint", go.transform, 0, 0, Length);
+            road.putJumpSet = Prefabs.Node("JumpSetPoint", go.transform, 0, 0, spec.length);
 
             // Borders: road/Borders/Left|Right/BorderN (Border logs its road as the grandparent of
             // its parent); inner faces at |x| = 3.0, along the whole road.
             GameObject borders = Prefabs.Node("Borders", go.transform);
             const int segments = 4;
-            float segment = Length / segments;
+            float segment = spec.length / segments;
             foreach (int side in new[] { -1, 1 })
             {
                 GameObject group = Prefabs.Node(side < 0 ? "Left" : "Right", borders.transform);
@@ -384,8 +405,8 @@ namespace Host
                 }
             }
 
-            GameObject surface = Prefabs.Node("Surface", go.transform, 0, -0.05f, Length / 2);
-            surface.transform.localScale = new Vector3(5f, 0.1f, Length);
+            GameObject surface = Prefabs.Node("Surface", go.transform, 0, -0.05f, spec.length / 2);
+            surface.transform.localScale = new Vector3(5f, 0.1f, spec.length);
             Prefabs.Mesh(surface, roadMaterial);
 
             Engine.MakePrefab(go);

@@ -71,6 +71,8 @@ namespace Host
             daily.videoButton = video;
 
             daily.okButton = Button(t, "OkButton", "UI_Daily_AnNiu", "OK", daily.Close, 0, -473.4f);
+            // Close is refused until OK shows (today's reward taken).
+            Button(t, "CloseButton", "UI_Pop_GuanBi", null, daily.Close, 250, 450);
 
             // The gems of a claim fly over everything, to the home screen's coin anchor.
             GameObject coinRoot = Node(parent, "CoinRoot");

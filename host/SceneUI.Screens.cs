@@ -41,6 +41,9 @@ namespace Host
             home.levelGroup = levelGroup;
             home.levelLabel = Label(levelGroup.transform, "LevelLabel", "关卡  1");
 
+            // The ball and trail the player wears, seen behind the menu, named for `screen`.
+            Label(t, "BallLabel", "", 0, 100).gameObject.AddComponent<SkinLook>();
+
             GameObject uiGroup = Node(t, "UIGroup");
             home.uiGroup = uiGroup;
             Transform g = uiGroup.transform;

@@ -20,6 +20,8 @@ namespace Host
             store.coinLabel = Label(t, "CoinLabel", "0", 260, 590);
 
             store.view = BuildStoreView(t);
+            // The preview's ball and trail (the centred items), named for `screen`.
+            Label(t, "PreviewLabel", "", 0, 100).gameObject.AddComponent<SkinLook>().view = store.view;
 
             // Balls: items Wheel1..Wheel14, each [frame (itself), icon, cover, red point (item 2 only)].
             store.wheelsGroup = BuildCarousel(t, "WheelsGroup", "Wheel", 0, -150, i =>
@@ -109,7 +111,7 @@ namespace Host
 
             view.textures = new Texture[StoreItems];
             for (int i = 0; i < StoreItems; i++)
-                view.textures[i] = MakeTexture("TrailTexture" + (i + 1));
+                view.textures[i] = MakeTexture("TrailTexture" + i);
 
             go.SetActive(false);
             return view;

@@ -56,9 +56,9 @@ public class AudioManager : MonoSingleton<AudioManager>
             }
             else
             {
-                // The pool grows to at most 11 sources; once it holds 11, calls return here
+                // The pool grows to at most 11 sources; when all 11 are busy, the call returns
                 // without playing.
-                if (audioSourceList.Count > 10)
+                if (audioSourceList.Count > 10 && audioSourceList.TrueForAll(s => s.isPlaying))
                 {
                     return;
                 }

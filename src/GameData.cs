@@ -507,9 +507,9 @@ public class GameData  {
         trail_progress_value[8] = revive_num * 1f / 15;
         trail_progress_value[9] = Platform.isVersionA() ? play_num * 1f / 100 : level_num * 1f / 50;
         trail_progress_value[10] = login_num * 1f / 2;
-        trail_progress_value[11] = trail_video_num[0] * 1f / 1;
+        trail_progress_value[11] = trail_video_num[0] * 1f / 2;
         trail_progress_value[12] = trail_video_num[1] * 1f / 1;
-        trail_progress_value[13] = trail_video_num[2] * 1f / 1;
+        trail_progress_value[13] = trail_video_num[2] * 1f / 3;
         
         
         trail_progress_string[0] = "1/1";

@@ -149,9 +149,7 @@ public class Player : MonoBehaviour
     /// </summary>
     float getOffsetLimit()
     {
-        Road road = follower.computer != null ? follower.computer.GetComponent<Road>() : null;
-        float road_width = road != null ? road.getRoadWidth() : 1.8f;
-        return road_width * 5f / 3f;
+        return follower.computer.GetComponent<Road>().getRoadWidth() * 5f / 3f;
     }
 
     public void startMove(float speed)
@@ -166,7 +164,7 @@ public class Player : MonoBehaviour
             getFollower().follow = true;
         }
         ApplySpeed();
-        if (trail != null && trail.gameObject.activeInHierarchy)
+        if (trail.gameObject.activeInHierarchy)
         {
             trail.draw();
         }
@@ -226,26 +224,17 @@ public class Player : MonoBehaviour
     public void changeShape(Shape shape, bool isEffect)
     {
         this.shape = shape;
-        if (skin != null)
+        skin.ChangeShape(shape);
+        if (isEffect)
         {
-            skin.ChangeShape(shape);
-            if (isEffect)
-            {
-                skin.Blink(false, 0.1f, 0.2f);
-            }
+            skin.Blink(false, 0.1f, 0.2f);
         }
         if (trailSkin != null)
         {
             trailSkin.ChangeShape(shape);
         }
-        if (trail != null)
-        {
-            trail.setPreShape(shape);
-        }
-        if (GameManager.Instance.guideLine != null)
-        {
-            GameManager.Instance.guideLine.setPreShape(shape);
-        }
+        trail.setPreShape(shape);
+        GameManager.Instance.guideLine.setPreShape(shape);
     }
 
     /// <summary>
@@ -253,10 +242,7 @@ public class Player : MonoBehaviour
     /// </summary>
     public void throughGate()
     {
-        if (skin != null)
-        {
-            skin.Blink(false, 0.1f, 0.2f);
-        }
+        skin.Blink(false, 0.1f, 0.2f);
     }
 
     public void eatDiamond()
@@ -270,10 +256,7 @@ public class Player : MonoBehaviour
         // A second pad restarts the boost instead of adding to it.
         speed_up_time = SPEED_UP_TIME;
         ApplySpeed();
-        if (cameraController != null)
-        {
-            cameraController.showSpeedEffect();
-        }
+        cameraController.showSpeedEffect();
     }
 
     /// <summary>
@@ -313,12 +296,7 @@ public class Player : MonoBehaviour
         isMoving = true;
         isStopping = false;
 
-        getFollower();
-        follower.follow = false;
-        if (follower.computer == null)
-        {
-            return;
-        }
+        getFollower().follow = false;
         SplineSample sample = follower.computer.Evaluate(0);
         fly_point = sample.position;
         fly_up = sample.normal;
@@ -391,19 +369,10 @@ public class Player : MonoBehaviour
         {
             Invincible(false);
         }
-        if (cameraController != null)
-        {
-            cameraController.showDieEffect();
-        }
-        if (skin != null)
-        {
-            // Stays lit until the next shape change (revive or restart).
-            skin.Blink(true, 0f, 0f);
-        }
-        if (trail != null)
-        {
-            trail.stop();
-        }
+        cameraController.showDieEffect();
+        // Stays lit until the next shape change (revive or restart).
+        skin.Blink(true, 0f, 0f);
+        trail.stop();
     }
 
     /// <summary>
@@ -418,11 +387,8 @@ public class Player : MonoBehaviour
         Vector2 offset = follower.offset;
         offset.x = Mathf.Clamp(offset.x, -road_width, road_width);
         follower.offset = offset;
-        if (skin != null)
-        {
-            // Clears the death blink.
-            skin.ChangeShape(shape);
-        }
+        // Clears the death blink.
+        skin.ChangeShape(shape);
         startMove(speed);
         Invincible(true);
         invincible_time = INVINCIBLE_TIME;
@@ -444,36 +410,18 @@ public class Player : MonoBehaviour
         GuideLine guideLine = GameManager.Instance.guideLine;
         if (isOn)
         {
-            if (skin != null)
-            {
-                skin.Invincible();
-            }
-            if (trail != null)
-            {
-                trail.Invincible();
-            }
-            if (guideLine != null)
-            {
-                guideLine.Invincible();
-            }
+            skin.Invincible();
+            trail.Invincible();
+            guideLine.Invincible();
         }
         else
         {
-            if (skin != null)
-            {
-                skin.InvincibleOff();
-                // The blink loop leaves its alpha where it stopped; the shape change sets it back.
-                skin.ChangeShape(shape);
-            }
-            if (trail != null)
-            {
-                trail.InvincibleOff();
-                trail.setPreShape(shape);
-            }
-            if (guideLine != null)
-            {
-                guideLine.InvincibleOff();
-            }
+            skin.InvincibleOff();
+            // The blink loop leaves its alpha where it stopped; the shape change sets it back.
+            skin.ChangeShape(shape);
+            trail.InvincibleOff();
+            trail.setPreShape(shape);
+            guideLine.InvincibleOff();
         }
     }
 
@@ -504,11 +452,8 @@ public class Player : MonoBehaviour
         offset.x = 0;
         follower.offset = offset;
         changeShape(Shape.RECTANGLE, false);
-        if (trail != null)
-        {
-            trail.stop();
-            ResetTrail();
-        }
+        trail.stop();
+        ResetTrail();
     }
 
     /// <summary>
@@ -525,13 +470,10 @@ public class Player : MonoBehaviour
             ball = null;
         }
         PutOnBall();
-        if (skin != null)
+        skin.ChangeShape(shape);
+        if (isInvincible)
         {
-            skin.ChangeShape(shape);
-            if (isInvincible)
-            {
-                skin.Invincible();
-            }
+            skin.Invincible();
         }
     }
 
@@ -552,36 +494,18 @@ public class Player : MonoBehaviour
         {
             trailSkin.ChangeShape(shape);
         }
-        if (trail != null)
-        {
-            trail.setPreShape(shape);
-        }
+        trail.setPreShape(shape);
     }
 
     void PutOnBall()
     {
-        skin = null;
-        Object prefab = ResourceManager.Instance.ball;
-        if (prefab == null)
-        {
-            Debug.LogError("Player: no ball prefab for wheel " + GameData.Instance.getWheelNum(true));
-            return;
-        }
-        ball = Instantiate(prefab) as GameObject;
-        ball.transform.parent = ballParent != null ? ballParent : transform;
+        ball = Instantiate(ResourceManager.Instance.ball) as GameObject;
+        ball.transform.parent = ballParent;
         ball.transform.localPosition = Vector3.zero;
         ball.transform.localEulerAngles = Vector3.zero;
 
-        skin = ball.GetComponent<Skin>();
-        if (skin == null)
-        {
-            skin = ball.GetComponentInChildren<Skin>();
-        }
-        Animator animator = ball.GetComponent<Animator>();
-        if (animator == null)
-        {
-            animator = ball.GetComponentInChildren<Animator>();
-        }
+        skin = ball.GetComponentInChildren<Skin>();
+        Animator animator = ball.GetComponentInChildren<Animator>();
         if (animator != null)
         {
             animator.SetBool("run", true);
@@ -595,25 +519,17 @@ public class Player : MonoBehaviour
     void PutOnTrail()
     {
         trailSkin = null;
-        Object prefab = ResourceManager.Instance.trail;
-        if (GameData.Instance.getTrailNum(true) >= 5 && prefab != null)
+        if (ResourceManager.Instance.trail != null)
         {
-            trailObject = Instantiate(prefab) as GameObject;
+            trailObject = Instantiate(ResourceManager.Instance.trail) as GameObject;
             trailObject.transform.parent = transform;
             trailObject.transform.localPosition = Vector3.zero;
             trailObject.transform.localEulerAngles = Vector3.zero;
-            trailSkin = trailObject.GetComponent<TrailSkin>();
-            if (trailSkin == null)
-            {
-                trailSkin = trailObject.GetComponentInChildren<TrailSkin>();
-            }
-            if (trail != null)
-            {
-                trail.stop();
-                trail.gameObject.SetActive(false);
-            }
+            trailSkin = trailObject.GetComponentInChildren<TrailSkin>();
+            trail.stop();
+            trail.gameObject.SetActive(false);
         }
-        else if (trail != null)
+        else
         {
             trail.gameObject.SetActive(true);
             trail.UpdateTexture();
@@ -633,7 +549,7 @@ public class Player : MonoBehaviour
     /// </summary>
     void ResetTrail()
     {
-        if (trail != null && trail.gameObject.activeInHierarchy)
+        if (trail.gameObject.activeInHierarchy)
         {
             trail.reset();
         }
@@ -641,10 +557,6 @@ public class Player : MonoBehaviour
 
     void UpdateInvincibleLabel(float left)
     {
-        UIManager uiManager = GameManager.Instance.uiManager;
-        if (uiManager != null && uiManager.gameStartRoot != null)
-        {
-            uiManager.gameStartRoot.UpdateInvincible(left);
-        }
+        GameManager.Instance.uiManager.gameStartRoot.UpdateInvincible(left);
     }
 }

@@ -128,8 +128,8 @@ public class StoreRoot : BaseRoot {
 
         coinLabel.text = GameData.Instance.getCoinNum() + "";
 
-        wheel_num = GameData.Instance.getWheelNum();
-        trail_num = GameData.Instance.getTrailNum();
+        wheel_num = GameData.Instance.getWheelNum(false);
+        trail_num = GameData.Instance.getTrailNum(false);
 
         show_wheel_num = wheel_num;
         show_trail_num = trail_num;
@@ -501,7 +501,7 @@ public class StoreRoot : BaseRoot {
 
     public bool SaveWheelNum() {
         // Writes only when the choice differs from the stored one, and returns true only then.
-        bool update = (wheel_num != GameData.Instance.getWheelNum());
+        bool update = (wheel_num != GameData.Instance.getWheelNum(false));
         if (update) {
             GameData.Instance.setWheelNum(wheel_num);
         }
@@ -518,7 +518,7 @@ public class StoreRoot : BaseRoot {
 
     public bool SaveTrailNum() {
         // Writes only when the choice differs from the stored one, and returns true only then.
-        bool update = (trail_num != GameData.Instance.getTrailNum());
+        bool update = (trail_num != GameData.Instance.getTrailNum(false));
         if (update) {
             GameData.Instance.setTrailNum(trail_num);
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -28,6 +29,9 @@ public class UIManager : MonoBehaviour
     public bool canShowDaily;
 
     bool isLoadingComplete;
+    // GameData's ball and trail (real ids) when the store came in.
+    int storeWheel;
+    int storeTrail;
     // Revives in the current run; the result screens offer the revive video only before the first.
     int revive_num;
 
@@ -286,9 +290,13 @@ public class UIManager : MonoBehaviour
 
     public void Store()
     {
+        // 使用场合：每次复活或在皮肤界面显示时 (GameData.JudgeSkinUnlocked); judged before the
+        // store comes in, so that its carousels show the new skins unlocked.
+        List<int> unlocked = GameData.Instance.JudgeSkinUnlocked();
         ScreenManager.Instance.ShowScreen(storeRoot);
-        // 使用场合：每次复活或在皮肤界面显示时 (GameData.JudgeSkinUnlocked)
-        unlockRoot.Init(GameData.Instance.JudgeSkinUnlocked());
+        storeWheel = GameData.Instance.getWheelNum();
+        storeTrail = GameData.Instance.getTrailNum();
+        unlockRoot.Init(unlocked);
     }
 
     /// <summary>
@@ -297,24 +305,31 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void StoreBack()
     {
+        GameData data = GameData.Instance;
+        int usedWheel = data.getWheelNum();
+        int usedTrail = data.getTrailNum();
         bool wheelChanged = storeRoot.SaveWheelNum();
         bool trailChanged = storeRoot.SaveTrailNum();
-        Player player = GameManager.Instance.getPlayer();
+        // The store kept the choice it came in with while the unlock popup's Use put on another
+        // (already worn): the Use is the newer choice.
+        if (wheelChanged && data.getWheelNum() == storeWheel)
+        {
+            data.setWheelNum(usedWheel, true);
+            wheelChanged = false;
+        }
+        if (trailChanged && data.getTrailNum() == storeTrail)
+        {
+            data.setTrailNum(usedTrail, true);
+            trailChanged = false;
+        }
+        // UpdateWheel and UpdateTrail reload the choice from ResourceManager.
         if (wheelChanged)
         {
-            ResourceManager.Instance.ReloadBall();
-            if (player != null)
-            {
-                player.UpdateWheel();
-            }
+            GameManager.Instance.getPlayer().UpdateWheel();
         }
         if (trailChanged)
         {
-            ResourceManager.Instance.ReloadTrail();
-            if (player != null)
-            {
-                player.UpdateTrail();
-            }
+            GameManager.Instance.getPlayer().UpdateTrail();
         }
         storeRoot.CloseView();
         ScreenManager.Instance.ShowScreen(homeRoot);

@@ -34,12 +34,12 @@ public class UnlockRoot : BasePopRoot
         int num = sprite_unlock_list[0];
         if (num >= 0)
         {
-            GameData.Instance.setTrailNum(num);
-            GameData.Instance.SetTrailShowed(num);
+            GameData.Instance.setTrailNum(num, true);
+            GameData.Instance.SetTrailShowed(num, true);
         }
         else
         {
-            GameData.Instance.setWheelNum(-num);
+            GameData.Instance.setWheelNum(-num, true);
             GameData.Instance.SetWheelShowed();
         }
         // The popup stays open while items remain; only the last use or dismiss closes it.

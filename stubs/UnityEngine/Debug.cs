@@ -10,6 +10,9 @@ namespace UnityEngine
         public static void Log(object message) { Console.Error.WriteLine(message); }
         public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-        public static void LogException(Exception e) { Console.Error.WriteLine("Exception: " + e); }
+        public static void LogException(Exception e) { LastException = e; Console.Error.WriteLine("Exception: " + e); }
+
+        // The last exception a callback threw (the engine logs it and goes on); Engine.Reset clears it.
+        public static Exception LastException { get; internal set; }
     }
 }

@@ -36,6 +36,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            Debug.LastException = null;
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;
