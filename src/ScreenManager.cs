@@ -22,10 +22,6 @@ public class ScreenManager : MonoSingleton<ScreenManager>
     /// </summary>
     public void ShowPop(BasePopRoot pop)
     {
-        if (pop == null)
-        {
-            return;
-        }
         // A popup opened again while its close animation runs must not be closed by it.
         pop.CancelInvoke("QuotePopRoot");
         popStack.Remove(pop);
@@ -39,10 +35,6 @@ public class ScreenManager : MonoSingleton<ScreenManager>
     /// </summary>
     public void ClosePop(BasePopRoot pop)
     {
-        if (pop == null)
-        {
-            return;
-        }
         popStack.Remove(pop);
         pop.gameObject.SetActive(false);
     }
@@ -52,8 +44,6 @@ public class ScreenManager : MonoSingleton<ScreenManager>
     /// </summary>
     public void ClosePop()
     {
-        // Popups destroyed meanwhile compare equal to null and are dropped.
-        popStack.RemoveAll(p => p == null);
         if (popStack.Count > 0)
         {
             popStack[popStack.Count - 1].Close();
@@ -66,10 +56,6 @@ public class ScreenManager : MonoSingleton<ScreenManager>
     /// </summary>
     public void ShowScreen(BaseRoot root)
     {
-        if (root == null)
-        {
-            return;
-        }
         if (root == currentRoot && root.gameObject.activeSelf)
         {
             // ComeIn again while shown would replay its entrance from a shifted position.

@@ -28,7 +28,6 @@ public class UIManager : MonoBehaviour
     // Set when a daily reward is due at start-up; HomeRoot turns it into Daily() when it comes in.
     public bool canShowDaily;
 
-    bool isLoadingComplete;
     // GameData's ball and trail (real ids) when the store came in.
     int storeWheel;
     int storeTrail;
@@ -37,12 +36,6 @@ public class UIManager : MonoBehaviour
 
     public void CompleteLoading()
     {
-        if (isLoadingComplete)
-        {
-            return;
-        }
-        isLoadingComplete = true;
-
         // A reward is due when today's claim is open and fewer than seven days are collected.
         canShowDaily = Platform.InternalGetBonusCount() >= 0 && GameData.Instance.GetLoginNum() < 7;
 
@@ -50,22 +43,10 @@ public class UIManager : MonoBehaviour
         // a challenge's first road change (GameStartRoot.setRoadNum walks them).
         gameStartRoot.Init();
 
-        ScreenManager screenManager = ScreenManager.Instance;
-        // The loading root is on screen from the scene's start without having come in; register it
-        // as the current screen first so that it leaves.
-        if (screenManager.current == null)
-        {
-            screenManager.ShowScreen(loadingRoot);
-        }
-        screenManager.ShowScreen(homeRoot);
-
-        // HomeRoot.OnEnable normally takes the flag; this covers a home root that was already
-        // enabled.
-        if (canShowDaily)
-        {
-            canShowDaily = false;
-            Daily();
-        }
+        // The loading root is on screen from the scene's start without having come in; it becomes
+        // the current screen first so that it leaves.
+        ScreenManager.Instance.ShowScreen(loadingRoot);
+        ScreenManager.Instance.ShowScreen(homeRoot);
     }
 
     public void Daily()
@@ -79,10 +60,6 @@ public class UIManager : MonoBehaviour
     public void Play()
     {
         GameManager gameManager = GameManager.Instance;
-        if (gameManager.getGameStart())
-        {
-            return;
-        }
         // After a challenge the mode is set back to the level run, which restarts the roads;
         // already in ENDLESS nothing is rebuilt.
         gameManager.SetGameMode(GameMode.ENDLESS);
@@ -177,11 +154,6 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void Restart()
     {
-        BaseRoot current = ScreenManager.Instance.current;
-        if (current != gameOverRoot && current != levelGameOverRoot)
-        {
-            return;
-        }
         gameOverRoot.CancelCountDown();
         levelGameOverRoot.CancelCountDown();
 
@@ -263,10 +235,6 @@ public class UIManager : MonoBehaviour
     public void StartChallenge()
     {
         GameMode mode = challengesRoot.mode;
-        if (mode == GameMode.ENDLESS)
-        {
-            return;
-        }
         challengesRoot.CloseConfirm();
         revive_num = 0;
         gameStartRoot.Init(mode);
@@ -280,10 +248,6 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void ReadyStart()
     {
-        if (ScreenManager.Instance.current != readyRoot || GameManager.Instance.getGameStart())
-        {
-            return;
-        }
         GameManager.Instance.GameStart();
         ScreenManager.Instance.ShowScreen(gameStartRoot);
     }
