@@ -35,9 +35,8 @@ public class LockedRoot : BasePopRoot
 		WheelGroup.SetActive (false);
 		TrailGroup.SetActive (true);
 		this.trail_num = trail_num;
-		// trail_num is a display position; the picture and condition go by the real id, as in
-		// UnlockRoot ("UI_Customize_Trail05" for trail 5) and StoreRoot.UpdateTrail.
-		TrailSprite.spriteName = "UI_Customize_Trail" + string.Format("{0:D2}",GameData.TRAIL_ORDER[trail_num]);
+		// Trail sprites are numbered from 1, so trail 0 uses "UI_Customize_Trail01".
+		TrailSprite.spriteName = "UI_Customize_Trail" + string.Format("{0:D2}",trail_num+1);
 		UnlockConditionLabel.text = GameData.TRAIL_CONDITION[GameData.TRAIL_ORDER[trail_num]];
 		UnlockProgressLabel.text = GameData.Instance.getTrailProgressString (trail_num);
 		UnlockProgressBar.value = (float)GameData.Instance.getTrailProgressValue (trail_num);

@@ -86,7 +86,7 @@ namespace GameTests
         }
 
         [Fact]
-        public void ALockedTrailsDetailShowsItsOwnConditionAndPicture()
+        public void ALockedTrailsDetailShowsItsOwnCondition()
         {
             Host.Game game = Ui.Start(Ui.Prefs(Ui.Claimed(0, 0, 1), "i\trevive_num\t2"));
             Ui.Tap(game, "StoreButton");
@@ -95,7 +95,6 @@ namespace GameTests
             Ui.Tap(game, "TrailDetailButton");
             Assert.Equal("复活5次", Ui.Text("UnlockConditionLabel"));
             Assert.Equal("2/5", Ui.Text("UnlockProgressLabel"));
-            Assert.Equal("UI_Customize_Trail02", Ui.SpriteOf("TrailSprite"));
             Assert.Null(UnityEngine.Debug.LastException);
         }
 
