@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (host): starts the game at scene 0, runs frames and turns the commands into input and printouts.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (host): the prefabs, blank art and blank audio clips, registered under ResourceManager's paths.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (host): prints the UI (`screen`) and the 3D view (`world`).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

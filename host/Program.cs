@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (host): the start: reads the commands from a script or standard input and saves PlayerPrefs at the end.
 using System;
 using System.IO;
 using System.Text;

@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (host): the road prefabs that RoadManager hands out.
 using System;
 using System.Collections.Generic;
 using Dreamteck.Splines;

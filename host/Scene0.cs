@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (host): builds scene 0, the loading scene.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

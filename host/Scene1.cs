@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (host): builds scene 1, the game scene (its UI comes from SceneUI).
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (host): builds scene 1's challenge menu.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

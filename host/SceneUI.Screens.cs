@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (host): builds scene 1's full screens.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (host): labels that name the ball and trail a 3D view shows (the art is blank).
 using System;
 using System.Collections.Generic;
 using UnityEngine;

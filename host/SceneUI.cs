@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (host): builds scene 1's UI root, its screens and popups.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
