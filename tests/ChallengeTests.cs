@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -85,14 +83,14 @@ namespace GameTests
             Player player = gm.getPlayer();
 
             // The first road eats rectangles before its shape gate makes the ball a circle.
-            Play(game, () => player.getShape() == Shape.CIRCLE, 10);
+            Steering.Play(game, () => player.getShape() == Shape.CIRCLE, 10);
             Assert.True(Score(gm) >= 4);
             Assert.Equal("0/10", label.text);
-            Play(game, () => label.text != "0/10", 10);
+            Steering.Play(game, () => label.text != "0/10", 10);
             Assert.Equal("1/10", label.text);
             Assert.Equal(Shape.CIRCLE, player.getShape());
 
-            Play(game, () => ScreenManager.Instance.current == gm.uiManager.gameOverRoot, 60);
+            Steering.Play(game, () => ScreenManager.Instance.current == gm.uiManager.gameOverRoot, 60);
             Assert.False(player.getDie());
             Assert.Equal(1, PlayerPrefs.GetInt("Challenge_1_Level", 0));
             Assert.Null(UnityEngine.Debug.LastException);
@@ -108,7 +106,7 @@ namespace GameTests
             game.Drag(-432);
             Assert.Equal(1.8f, gm.getPlayer().getFollower().offset.x, 2);
 
-            Play(game, () => Score(gm) >= 10, 10);
+            Steering.Play(game, () => Score(gm) >= 10, 10);
             Assert.False(gm.getGameOver());
             Assert.Equal(Score(gm) + "/50", gm.uiManager.gameStartRoot.challengeLabel1.text);
             Assert.Null(UnityEngine.Debug.LastException);
@@ -143,7 +141,7 @@ namespace GameTests
             GameManager gm = GameManager.Instance;
             UIManager ui = gm.uiManager;
             float start = Time.time;
-            Play(game, () => ScreenManager.Instance.current == ui.gameOverRoot, 40);
+            Steering.Play(game, () => ScreenManager.Instance.current == ui.gameOverRoot, 40);
             Assert.InRange(Time.time - start, 30f, 31f);
             Assert.False(gm.getPlayer().getDie());
             Assert.Equal("-下一关-", ui.gameOverRoot.restartLabel.text);
@@ -164,12 +162,12 @@ namespace GameTests
             GameManager gm = GameManager.Instance;
             var follower = gm.getPlayer().getFollower();
             Assert.Equal(60f, follower.followSpeed);
-            Play(game, () => follower.followResult.percent > 0.5, 5);
+            Steering.Play(game, () => follower.followResult.percent > 0.5, 5);
             Assert.InRange(follower.followSpeed, 64f, 66f);
-            Play(game, () => gm.getRoadNum() == 2, 5);
+            Steering.Play(game, () => gm.getRoadNum() == 2, 5);
             game.Wait(0.05f);
             Assert.InRange(follower.followSpeed, 70f, 71f);
-            Play(game, () => gm.getRoadNum() == 6, 20);
+            Steering.Play(game, () => gm.getRoadNum() == 6, 20);
             Assert.False(gm.getGameOver());
             Assert.InRange(follower.followSpeed, 100f, 130f);
             Assert.Null(UnityEngine.Debug.LastException);
@@ -216,7 +214,7 @@ namespace GameTests
             game.Wait(3);
             Assert.True(game.Tap("RestartButton"));
             float start = Time.time;
-            Play(game, () => ScreenManager.Instance.current == ui.gameOverRoot, 40);
+            Steering.Play(game, () => ScreenManager.Instance.current == ui.gameOverRoot, 40);
             Assert.True(Time.time - start < 30f);
             Assert.False(gm.getPlayer().getDie());
             Assert.Equal(1, PlayerPrefs.GetInt("Challenge_7_Level", 0));
@@ -231,7 +229,7 @@ namespace GameTests
             Player player = gm.getPlayer();
             List<Shape> after = new List<Shape>();
             int score = 0;
-            Play(game, () =>
+            Steering.Play(game, () =>
             {
                 if (Score(gm) != score)
                     after.Add(player.getShape());
@@ -276,84 +274,6 @@ namespace GameTests
         {
             for (int frame = 0; frame < seconds * 60 && !done(); frame++)
                 game.Wait(1 / 60f);
-        }
-
-        /// <summary>
-        /// Steers by `world` until done (or the seconds pass): to the next row's gate of the ball's
-        /// shape (a special one first), else a lane without a gate; to a door's opening; in
-        /// SPEEDUP to a speed pad. A shape gate on the way changes the shape counted on; REVERSE
-        /// drags the other way.
-        /// </summary>
-        static void Play(Host.Game game, Func<bool> done, float seconds)
-        {
-            GameMode mode = GameManager.Instance.getGameMode();
-            for (int frames = 0; frames < seconds * 60 && !done();)
-            {
-                string world = game.World();
-                Match ball = Regex.Match(world, @"ball (\w+)\s+x (-?[\d.]+)");
-                string shape = ball.Groups[1].Value;
-                float x = Num(ball.Groups[2].Value);
-                float? target = null;
-                foreach (Match m in Regex.Matches(world, @"^ +([\d.]+)  (.*)$", RegexOptions.Multiline))
-                {
-                    float d = Num(m.Groups[1].Value);
-                    string what = m.Groups[2].Value;
-                    if (what.StartsWith("shape gate ") && d < 4)
-                        break;
-                    if (what.StartsWith("shape gate "))
-                        shape = what.Substring(11);
-                    else if (d < 1.6f)
-                        continue;
-                    else if (what.StartsWith("door, opening at "))
-                        target = Num(what.Substring(17));
-                    else if (what.StartsWith("speed pad at ") && mode == GameMode.SPEEDUP)
-                        target = Math.Sign(Num(what.Substring(13))) * 1.8f;
-                    else if (what.StartsWith("gates: "))
-                        target = Lane(what.Substring(7).Split(", "), shape, x);
-                    if (target.HasValue)
-                        break;
-                }
-                if (target.HasValue && Math.Abs(target.Value - x) > 0.05f)
-                {
-                    game.Drag((target.Value - x) * (mode == GameMode.REVERSE ? -120f : 120f));
-                    frames += 8;
-                }
-                else
-                {
-                    game.Wait(2 / 60f);
-                    frames += 2;
-                }
-            }
-        }
-
-        static float? Lane(string[] gates, string shape, float x)
-        {
-            float? best = null;
-            float bestScore = float.MinValue;
-            foreach (float lane in new[] { -1.8f, 0f, 1.8f })
-            {
-                float score = -Math.Abs(lane - x);
-                bool safe = true;
-                foreach (string gate in gates)
-                {
-                    string[] parts = gate.Split(' ');
-                    if (gate.Contains("eaten") || Math.Abs(Num(parts[0]) - lane) > 1.3f)
-                        continue;
-                    safe &= parts[1] == shape;
-                    score += gate.Contains("special") ? 30 : 10;
-                }
-                if (safe && score > bestScore)
-                {
-                    bestScore = score;
-                    best = lane;
-                }
-            }
-            return best;
-        }
-
-        static float Num(string s)
-        {
-            return float.Parse(s, CultureInfo.InvariantCulture);
         }
     }
 }

@@ -1,7 +1,5 @@
 using System;
-using System.Globalization;
 using System.IO;
-using System.Text.RegularExpressions;
 using Dreamteck.Splines;
 using UnityEngine;
 using Xunit;
@@ -43,11 +41,11 @@ namespace GameTests
             GameManager gm = GameManager.Instance;
             GameStartRoot run = gm.uiManager.gameStartRoot;
 
-            Steer(game, false, () => gm.getGameOver() || run.totalScoreLabel.text != "0");
+            Steering.Play(game, () => gm.getGameOver() || run.totalScoreLabel.text != "0", 30);
             // The first score is a gate of the ball's shape: 1 for passing and 1 of streak.
             Assert.Equal("2", run.totalScoreLabel.text);
 
-            Steer(game, false, () => gm.getGameOver());
+            Steering.Play(game, () => gm.getGameOver(), 60);
             Assert.False(gm.getPlayer().getDie());
             Assert.Equal(2, gm.getRoadNum());
             game.Wait(2);
@@ -74,7 +72,7 @@ namespace GameTests
             Player player = gm.getPlayer();
             SplineFollower follower = player.getFollower();
 
-            Steer(game, true, () => gm.getGameOver());
+            Steering.Play(game, () => gm.getGameOver(), 30, true);
             Assert.True(player.getDie());
             double diedAt = follower.followResult.percent;
             game.Wait(2);
@@ -124,60 +122,6 @@ namespace GameTests
             Assert.False(gm.getGamePause());
             Assert.True((ball.position - at).magnitude > 10);
             Assert.Null(UnityEngine.Debug.LastException);
-        }
-
-        /// <summary>
-        /// Steers by what `world` shows: to the next gate row's gate of the ball's shape (with
-        /// wrong, of another shape), a lane without a gate when none fits, or a door's opening;
-        /// a shape gate on the way changes the shape counted on.
-        /// </summary>
-        internal static void Steer(Host.Game game, bool wrong, Func<bool> done)
-        {
-            for (int step = 0; step < 1000 && !done(); step++)
-            {
-                string world = game.World();
-                Match ball = Regex.Match(world, @"ball (\w+)\s+x (-?[\d.]+)");
-                string shape = ball.Groups[1].Value;
-                float x = Number(ball.Groups[2].Value);
-                float? target = null;
-                foreach (Match m in Regex.Matches(world, @"^ +([\d.]+)  (.*)$", RegexOptions.Multiline))
-                {
-                    string what = m.Groups[2].Value;
-                    if (Number(m.Groups[1].Value) < 0.8f)
-                        continue;
-                    if (what.StartsWith("shape gate "))
-                        shape = what.Substring(11);
-                    else if (what.StartsWith("door, opening at "))
-                        target = Number(what.Substring(17));
-                    else if (what.StartsWith("gates: ") && !what.Contains("eaten"))
-                        target = GateLane(what.Substring(7).Split(", "), shape, wrong);
-                    if (target.HasValue)
-                        break;
-                }
-                if (target.HasValue && Math.Abs(target.Value - x) > 0.15f)
-                    game.Drag((target.Value - x) * 120f);
-                else
-                    game.Wait(0.1f);
-            }
-        }
-
-        static float? GateLane(string[] gates, string shape, bool wrong)
-        {
-            foreach (string gate in gates)
-            {
-                string[] parts = gate.Split(' ');
-                if ((parts[1] == shape) != wrong)
-                    return Number(parts[0]);
-            }
-            foreach (float lane in new[] { -1.8f, 0f, 1.8f })
-                if (Array.TrueForAll(gates, g => Math.Abs(Number(g.Split(' ')[0]) - lane) > 1f))
-                    return lane;
-            return null;
-        }
-
-        static float Number(string s)
-        {
-            return float.Parse(s, CultureInfo.InvariantCulture);
         }
     }
 }
