@@ -156,20 +156,15 @@ namespace GameTests
         }
 
         [Fact]
-        public void FasterRaisesTheSpeedAlongEachRoadAndAtEachNewOne()
+        public void FasterRaisesTheSpeedAlongEachRoad()
         {
+            // The step at each new road and the cap: RuleTests.FasterGainsSpeedEachRoadUpToItsCap.
             Host.Game game = Start(5);
             GameManager gm = GameManager.Instance;
             var follower = gm.getPlayer().getFollower();
             Assert.Equal(60f, follower.followSpeed);
             Steering.Play(game, () => follower.followResult.percent > 0.5, 5);
             Assert.InRange(follower.followSpeed, 64f, 66f);
-            Steering.Play(game, () => gm.getRoadNum() == 2, 5);
-            game.Wait(0.05f);
-            Assert.InRange(follower.followSpeed, 70f, 71f);
-            Steering.Play(game, () => gm.getRoadNum() == 6, 20);
-            Assert.False(gm.getGameOver());
-            Assert.InRange(follower.followSpeed, 100f, 130f);
             Assert.Null(UnityEngine.Debug.LastException);
         }
 
