@@ -32,6 +32,7 @@ public class BaseRoot : MonoBehaviour
     public void Leave()
     {
         pt_leave.enabled = false;
+        pt.enabled = true;
 
         // The object is deactivated once the reverse play ends.
         pt.disableWhenFinished = AnimationOrTween.DisableCondition.DisableAfterReverse;
@@ -46,8 +47,8 @@ public class BaseRoot : MonoBehaviour
     {
         initPt();
 
-        // Only Leave2 disables pt, so after Leave2 delegates go to the group 6 exit, otherwise to
-        // group 5. Choose the exit before adding.
+        // Leave2 disables pt and Leave enables it again, so after Leave2 delegates go to the group
+        // 6 exit, otherwise to group 5. Choose the exit before adding.
         if (pt.enabled == true)
         {
             EventDelegate.Add(pt. onFinished, finishDelegate, finishDelegate.oneShot);

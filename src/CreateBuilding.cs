@@ -17,14 +17,14 @@ public class CreateBuilding : MonoBehaviour {
 	public float max_scale = 2f;
 
 	void Start () {
-		// Always spawns 20; indices 0–9 get positive x, 10–19 negative, so 25..100 becomes
-		// -100..-25.
-		for (int i = 0; i < 20; i++) {
+		// Spawns building_num; the first half gets positive x, the rest negative, so 25..100
+		// becomes -100..-25.
+		for (int i = 0; i < building_num; i++) {
 			GameObject obj = MonoSingleton<ObjectManager>.Instance.singleBuildingPool.Get (null);
 			obj.SetActive (true);
 			obj.transform.parent = transform;
 			obj.transform.localPosition 
-				= new Vector3 (((i < 10) ? 1 : -1) * Random.Range (min_position.x, max_position.x),
+				= new Vector3 (((i < building_num / 2) ? 1 : -1) * Random.Range (min_position.x, max_position.x),
 							   Random.Range (min_position.y, max_position.y),
 							   Random.Range (min_position.z, max_position.z));
 			float scale = Random.Range(min_scale, max_scale);

@@ -255,7 +255,7 @@ public class GameData  {
         // and "2/3".
         wheel_progress_value = play_num * 1f / 3;
         wheel_progress_string = play_num + "/3";
-        if (wheel_progress_value >= 1)
+        if (wheel_progress_value >= 1 && !wheel_unlocked[11])
         {
             // Wheel 11 is granted here on load once 3 games have been played, so it does not wait
             // for JudgeSkinUnlocked.

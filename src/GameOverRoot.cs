@@ -91,6 +91,10 @@ public class GameOverRoot : BaseRoot
         coinLabel.gameObject.SetActive(true);
 
         vedioButton.gameObject.SetActive(false);
+        if (revive_times == 0)
+        {
+            countDown();
+        }
 
         completeLabel.gameObject.SetActive(false);
 
@@ -131,6 +135,10 @@ public class GameOverRoot : BaseRoot
         coinLabel.gameObject.SetActive(false);
 
         vedioButton.gameObject.SetActive(false);
+        if (revive_times == 0)
+        {
+            countDown();
+        }
 
         completeLabel.gameObject.SetActive(false);
 

@@ -278,6 +278,7 @@ public class GuideLine : MonoBehaviour {
 		if (invincible_trail_sequence != null) {
 			invincible_trail_sequence.Kill ();
 			invincible_trail_sequence = null;
+			material.SetFloat ("_Alpha", 1f);
 		}
 	}
 

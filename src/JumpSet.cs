@@ -108,7 +108,11 @@ public class JumpSet : MonoBehaviour
         {
             endEffect.Play();
         }
-        animator.Play("Take 001");
+        // Only a type 4 end has looked its animator up; a type 3 end shows nothing to animate.
+        if (animator != null)
+        {
+            animator.Play("Take 001");
+        }
         rotateRing = true;
         MonoSingleton<AudioManager>.Instance.MusicVolumeLow();
         MonoSingleton<AudioManager>.Instance.PlaySound(MonoSingleton<ResourceManager>.Instance.sound_arrive);

@@ -123,6 +123,10 @@ public class LevelGameOverRoot : BaseRoot
         uncompleteGroup.transform.position = new Vector3(5.2f, uncompleteGroup.transform.position.y, uncompleteGroup.transform.position.z);
 
         percentLabel.text = progress + "";
+        if (revive_times == 0)
+        {
+            countDown();
+        }
 
         restartLabel.text = "-重新开始-";
     }

@@ -514,6 +514,7 @@ public class Platform : MonoBehaviour
         tex.Apply();
 
         byte[] screenshot = tex.EncodeToPNG();
+        Destroy(tex);
         string imagePath = Application.persistentDataPath + "/" + DateTime.Now.ToFileTime().ToString() + ".png";
 
         File.WriteAllBytes(imagePath, screenshot);

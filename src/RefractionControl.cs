@@ -140,7 +140,7 @@ public class RefractionControl : MonoBehaviour
         get { return _RefractionTexture; }
     }
 
-    private  void Disable()
+    private  void OnDisable()
     {
         if (_RefractionTexture)
         {

@@ -42,5 +42,11 @@ public class Skin : MonoBehaviour {
 			invincible_sequence2 = null;
 		}
 	}
+
+	// The blink loops drive shared materials, so they end with the skin.
+	void OnDestroy()
+	{
+		InvincibleOff();
+	}
 		
 }

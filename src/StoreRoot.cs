@@ -25,6 +25,7 @@ public class StoreRoot : BaseRoot {
     private int trail_num; //当前所选择Trail，那时的实际Trail编号
     private int show_wheel_num; //显示界面中的Wheel编号，只是实际Wheel编号的表面序号
     private int show_trail_num; //显示界面中的Trail编号，只是实际Trail编号的表面序号
+    private int video_wheel_num; //看视频解锁的Wheel的表面序号
     private int item_width;
 
     private UICenterOnClick[] wheels;
@@ -415,7 +416,8 @@ public class StoreRoot : BaseRoot {
     public void BuyWheel() {
         if(show_wheel_num == 4 || show_wheel_num == 8 || show_wheel_num == 10) {
             // "adsFunc2" names the callback on this GameObject and must match the method of that
-            // name below.
+            // name below. The slot is kept, because the player can still scroll while the ad plays.
+            video_wheel_num = show_wheel_num;
             AdsManager.Instance.playVideoAds(this.gameObject, "adsFunc2", AdsManager.VIDEO_TYPE_INDEX.VIDEO_INDEX2);
         } else {
             // With too few coins the press does nothing. Otherwise the locked panel is opened for
@@ -571,8 +573,14 @@ public class StoreRoot : BaseRoot {
 
     public void adsFunc2(SendInfo info) {
         if (info.isScucc) {      // 广告播放成功，领取奖励
-            GameData.Instance.SetWheelUnlock(GameData.WHEEL_ORDER[show_wheel_num]);
-            UpdateBuyWheel2();
+            GameData.Instance.SetWheelUnlock(GameData.WHEEL_ORDER[video_wheel_num]);
+            // The rewarded slot is refreshed even if it is no longer centered; it is put on only
+            // when it still is.
+            wheelsBottom[video_wheel_num].spriteName = "UI_Customize_QiuKuang02";
+            wheelsCover[video_wheel_num].gameObject.SetActive(false);
+            if (show_wheel_num == video_wheel_num) {
+                UpdateBuyWheel2();
+            }
         }
     }
 

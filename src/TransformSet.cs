@@ -87,7 +87,7 @@ public class TransformSet : MonoBehaviour {
     {
         if (other.CompareTag("Player"))
         {
-            // Time.timeScale is global, so the whole game runs at 0.65 speed until a collider
+            // Time.timeScale is global, so the whole game runs at 0.65 speed until the player
             // leaves this trigger.
             Time.timeScale = 0.65f;
             Player player = GameManager.Instance.getPlayer();
@@ -104,7 +104,9 @@ public class TransformSet : MonoBehaviour {
 
     private void OnTriggerExit(Collider other)
     {
-        // Runs for any collider, not only the player.
-        Time.timeScale = 1.0f;
+        if (other.CompareTag("Player"))
+        {
+            Time.timeScale = 1.0f;
+        }
     }
 }

@@ -31,8 +31,6 @@ public class UIManager : MonoBehaviour
     // GameData's ball and trail (real ids) when the store came in.
     int storeWheel;
     int storeTrail;
-    // Revives in the current run; the result screens offer the revive video only before the first.
-    int revive_num;
 
     public void CompleteLoading()
     {
@@ -63,7 +61,6 @@ public class UIManager : MonoBehaviour
         // After a challenge the mode is set back to the level run, which restarts the roads;
         // already in ENDLESS nothing is rebuilt.
         gameManager.SetGameMode(GameMode.ENDLESS);
-        revive_num = 0;
         gameStartRoot.Init(GameMode.ENDLESS);
         // GameStart runs before the screen comes in, so the guide it asks for on the first runs
         // plays as the screen is enabled.
@@ -80,7 +77,7 @@ public class UIManager : MonoBehaviour
         {
             death_num++;
         }
-        ShowResult(gameOverRoot, !isComplete);
+        ScreenManager.Instance.ShowScreen(gameOverRoot);
     }
 
     /// <summary>
@@ -94,18 +91,7 @@ public class UIManager : MonoBehaviour
         {
             death_num++;
         }
-        ShowResult(levelGameOverRoot, isDeath);
-    }
-
-    void ShowResult(BaseRoot resultRoot, bool isDeath)
-    {
-        ScreenManager.Instance.ShowScreen(resultRoot);
-        if (isDeath && revive_num == 0)
-        {
-            // countDown is private to each result root; it shows the video button for five
-            // seconds.
-            resultRoot.gameObject.SendMessage("countDown");
-        }
+        ScreenManager.Instance.ShowScreen(levelGameOverRoot);
     }
 
     /// <summary>
@@ -136,7 +122,6 @@ public class UIManager : MonoBehaviour
         {
             return;
         }
-        revive_num++;
         gameOverRoot.CancelCountDown();
         levelGameOverRoot.CancelCountDown();
 
@@ -159,7 +144,6 @@ public class UIManager : MonoBehaviour
 
         GameManager gameManager = GameManager.Instance;
         GameMode mode = gameManager.getGameMode();
-        revive_num = 0;
         if (mode == GameMode.ENDLESS)
         {
             // GameData's level number was raised when the level was completed, so this is the
@@ -236,7 +220,6 @@ public class UIManager : MonoBehaviour
     {
         GameMode mode = challengesRoot.mode;
         challengesRoot.CloseConfirm();
-        revive_num = 0;
         gameStartRoot.Init(mode);
         GameManager.Instance.SetGameMode(mode, getChallengeLevel(mode));
         readyRoot.Init(challengesRoot.target_text);

@@ -93,7 +93,16 @@ namespace GameTests
             Assert.InRange(follower.followResult.percent, diedAt, diedAt + 0.1);
             game.Wait(3);
             Assert.False(player.getInvincible());
+            // The guide line's blink ends fully drawn.
+            Assert.Equal(1f, gm.guideLine.GetComponent<MeshRenderer>().material.GetFloat("_Alpha"));
             Assert.True(follower.followResult.percent > diedAt + 0.1 || gm.getRoadNum() > 1);
+
+            // The run's one revive is used: a second death offers restart only.
+            Steering.Play(game, () => gm.getGameOver(), 30, true);
+            game.Wait(2);
+            Assert.Same(result, ScreenManager.Instance.current);
+            Assert.False(result.vedioButton.gameObject.activeSelf);
+            Assert.True(result.restartButton.gameObject.activeSelf);
             Assert.Null(UnityEngine.Debug.LastException);
         }
 

@@ -108,6 +108,14 @@ namespace GameTests
             Assert.Equal("看视频获得", Ui.Text("PriceButton/PriceLabel"));
             Ui.Tap(game, "PriceButton");
             Assert.Equal("SELECTED", Ui.Text("SelectButton/Label"));
+            // Slot 8 (ball 9) likewise, scrolled away from while the video plays: it is the one
+            // unlocked, and put on only by Select.
+            Ui.Tap(game, "Wheel9");
+            Ui.Tap(game, "PriceButton", 0);
+            Ui.Tap(game, "Wheel10");
+            Assert.True(GameData.Instance.IsWheelUnlocked(8));
+            Assert.False(GameData.Instance.IsWheelUnlocked(9));
+            Ui.Tap(game, "Wheel5");
 
             // Trail 11 takes two views.
             Ui.Tap(game, "Tail13");
