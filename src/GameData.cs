@@ -127,26 +127,26 @@ public class GameData  {
         // The old "wheel_num" key stored a position in WHEEL_UNLCOKED_ORDER, while "wheel_num_new"
         // stores the real id. A value of -1 means the new key was never written, so the legacy
         // position is translated instead.
-        int wn = PlayerPrefs.GetInt("wheel_num", 0);
-        int wn_new = PlayerPrefs.GetInt("wheel_num_new", -1);
-        if (wn_new != -1)
+        int old_wheel_pos = PlayerPrefs.GetInt("wheel_num", 0);
+        int new_wheel_num = PlayerPrefs.GetInt("wheel_num_new", -1);
+        if (new_wheel_num != -1)
         {
-            wheel_num = wn_new;
+            wheel_num = new_wheel_num;
         }
         else
         {
-            wheel_num = WHEEL_UNLCOKED_ORDER[wn];
+            wheel_num = WHEEL_UNLCOKED_ORDER[old_wheel_pos];
         }
 
-        int tn = PlayerPrefs.GetInt("trail_num", 0);
-        int tn_new = PlayerPrefs.GetInt("trail_num_new", -1);
-        if (tn_new != -1)
+        int old_trail_pos = PlayerPrefs.GetInt("trail_num", 0);
+        int new_trail_num = PlayerPrefs.GetInt("trail_num_new", -1);
+        if (new_trail_num != -1)
         {
-            trail_num = tn_new;
+            trail_num = new_trail_num;
         }
         else
         {
-            trail_num = TRAIL_UNLOCKED_ORDER[tn];
+            trail_num = TRAIL_UNLOCKED_ORDER[old_trail_pos];
         }
         
         coin_num = PlayerPrefs.GetInt("coin_num", 0);
@@ -169,13 +169,13 @@ public class GameData  {
             // A per-id "_new_" key wins when present. Otherwise the id is looked up in the legacy
             // position table and that old key is read. Ids absent from the legacy table, such as
             // 11, 12 and 13, start locked.
-            int wiun = PlayerPrefs.GetInt("wheel_unlocked_new_" + i,-1);
-            if (wiun == -1)
+            int unlocked_new = PlayerPrefs.GetInt("wheel_unlocked_new_" + i,-1);
+            if (unlocked_new == -1)
             {
-                int wiunn = getIndexFromValue(WHEEL_UNLCOKED_ORDER, i);
-                if (wiunn != -1)
+                int old_pos = getIndexFromValue(WHEEL_UNLCOKED_ORDER, i);
+                if (old_pos != -1)
                 {
-                    wheel_unlocked[i] = PlayerPrefs.GetInt("wheel_unlocked_" + wiunn, 0) == 0 ? false : true;
+                    wheel_unlocked[i] = PlayerPrefs.GetInt("wheel_unlocked_" + old_pos, 0) == 0 ? false : true;
                 }
                 else
                 {
@@ -185,7 +185,7 @@ public class GameData  {
             }
             else
             {
-                wheel_unlocked[i] = wiun == 0 ? false : true;
+                wheel_unlocked[i] = unlocked_new == 0 ? false : true;
             }
         }
 
@@ -194,13 +194,13 @@ public class GameData  {
         PlayerPrefs.SetInt("trail_unlocked_new_0", 1);
         for (int i = 0; i < trail_unlocked.Length; i++)
         {
-            int tiun = PlayerPrefs.GetInt("trail_unlocked_new_" + i, -1);
-            if (tiun == -1)
+            int unlocked_new = PlayerPrefs.GetInt("trail_unlocked_new_" + i, -1);
+            if (unlocked_new == -1)
             {
-                int tiunn = getIndexFromValue(TRAIL_UNLOCKED_ORDER, i);
-                if (tiunn != -1)
+                int old_pos = getIndexFromValue(TRAIL_UNLOCKED_ORDER, i);
+                if (old_pos != -1)
                 {
-                    trail_unlocked[i] = PlayerPrefs.GetInt("trail_unlocked_" + tiunn, 0) == 0 ? false : true;
+                    trail_unlocked[i] = PlayerPrefs.GetInt("trail_unlocked_" + old_pos, 0) == 0 ? false : true;
                 }
                 else
                 {
@@ -210,7 +210,7 @@ public class GameData  {
             }
             else
             {
-                trail_unlocked[i] = tiun == 0 ? false : true;
+                trail_unlocked[i] = unlocked_new == 0 ? false : true;
             }
         }
 
@@ -223,15 +223,15 @@ public class GameData  {
         PlayerPrefs.SetInt("trail_showed_new_0", 1);
         for (int i = 0; i < trail_showed.Length; i++)
         {
-            int tsd = PlayerPrefs.GetInt("trail_showed_new_" + i, -1);
-            if (tsd == -1)
+            int showed_new = PlayerPrefs.GetInt("trail_showed_new_" + i, -1);
+            if (showed_new == -1)
             {
                 // The trail seen-flags use the same migration as unlocks, falling back to the
                 // legacy key at the id's position in TRAIL_UNLOCKED_ORDER.
-                int tsdn = getIndexFromValue(TRAIL_UNLOCKED_ORDER, i);
-                if (tsdn != -1)
+                int old_pos = getIndexFromValue(TRAIL_UNLOCKED_ORDER, i);
+                if (old_pos != -1)
                 {
-                    trail_showed[i] = PlayerPrefs.GetInt("trail_showed_" + tsdn, 0) == 0 ? false : true;
+                    trail_showed[i] = PlayerPrefs.GetInt("trail_showed_" + old_pos, 0) == 0 ? false : true;
                 }
                 else
                 {
@@ -241,7 +241,7 @@ public class GameData  {
             }
             else
             {
-                trail_showed[i] = tsd == 0 ? false : true;
+                trail_showed[i] = showed_new == 0 ? false : true;
             }
         }
 
@@ -316,8 +316,7 @@ public class GameData  {
     {
 
         level_num = PlayerPrefs.GetInt("level_num", 0);
-        string strs = text_level.text;
-        string[] parts = strs.Split(new char[] { '\n' });
+        string[] parts = text_level.text.Split(new char[] { '\n' });
 
         level_road_count = new int[19];
         level_delta_speed = new float[42];
@@ -527,14 +526,14 @@ public class GameData  {
         trail_progress_string[12] = trail_video_num[1] + "/1";
         trail_progress_string[13] = trail_video_num[2] + "/3";
 
-        List<int> list = new List<int>();
+        List<int> unlocked_list = new List<int>();
         // Wheel 11 is the only wheel checked here; the other wheels are unlocked by purchase
         // through SetWheelUnlock.
         if (!wheel_unlocked[11])
         {
             if (wheel_progress_value >= 1)
             {
-                list.Add(-11);
+                unlocked_list.Add(-11);
                 wheel_unlocked[11] = true;
                 PlayerPrefs.SetInt("wheel_unlocked_new_" + 11, 1);
                 FlurryManager.Instance.Log(FlurryManager.RESOURCE, "resource_skin_count", "resource_skin_count_wheel_" + 11);
@@ -546,14 +545,14 @@ public class GameData  {
             {
                 if (trail_progress_value[i] >= 1)
                 {
-                    list.Add(i);
+                    unlocked_list.Add(i);
                     trail_unlocked[i] = true;
                     PlayerPrefs.SetInt("trail_unlocked_new_" + i, 1);
                     FlurryManager.Instance.Log(FlurryManager.RESOURCE, "resource_skin_count", "resource_skin_count_trail_" + i);
                 }
             }
         }
-        return list;
+        return unlocked_list;
     }
     public bool IsWheelUnlocked(int num)
     {
@@ -740,18 +739,18 @@ public class GameData  {
     public int getTrailVideoLeftNum(int num)
     {
         int out_num = TRAIL_ORDER[num];
-        int num_num = getIndexFromValue(TRAIL_VIDEO_INDEX, out_num);
+        int video_index = getIndexFromValue(TRAIL_VIDEO_INDEX, out_num);
         int trail_left_num = 1;
-        switch (num_num)
+        switch (video_index)
         {
             case 0:
-                trail_left_num = 2 - trail_video_num[num_num];
+                trail_left_num = 2 - trail_video_num[video_index];
                 break;
             case 1:
-                trail_left_num = 1 - trail_video_num[num_num];
+                trail_left_num = 1 - trail_video_num[video_index];
                 break;
             case 2:
-                trail_left_num = 3 - trail_video_num[num_num];
+                trail_left_num = 3 - trail_video_num[video_index];
                 break;
         }
         return trail_left_num;
@@ -759,11 +758,11 @@ public class GameData  {
     public void setTrailVideoLeftNum(int num)
     {
         int out_num = TRAIL_ORDER[num];
-        int num_num = getIndexFromValue(TRAIL_VIDEO_INDEX, out_num);
+        int video_index = getIndexFromValue(TRAIL_VIDEO_INDEX, out_num);
         // The caller must pass a video trail slot. For any other slot, getIndexFromValue returns
         // -1 and this index is out of range.
-        trail_video_num[num_num]++;
-        PlayerPrefs.SetInt("trail_video_num_" + num_num, trail_video_num[num_num]);
+        trail_video_num[video_index]++;
+        PlayerPrefs.SetInt("trail_video_num_" + video_index, trail_video_num[video_index]);
     }
     /// <summary>
     /// This returns the first position holding value, or -1 when absent. Callers that use the
@@ -839,13 +838,13 @@ public class GameData  {
         {
             // This default speed curve applies to every level beyond the table. A new list is
             // built on each call, so callers may modify it.
-            List<float> l = new List<float >();
-            l.Add(68);
-            l.Add(70);
-            l.Add(75);
-            l.Add(80);
-            l.Add(85);
-            return l;
+            List<float> speeds = new List<float >();
+            speeds.Add(68);
+            speeds.Add(70);
+            speeds.Add(75);
+            speeds.Add(80);
+            speeds.Add(85);
+            return speeds;
         }
     }
 }
