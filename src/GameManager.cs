@@ -52,7 +52,7 @@ public class GameManager : MonoSingleton<GameManager>
     bool is_road_continuous;
 
     //这个数用来记录局部数据，比如throughtNum
-    int int_value;
+    int challenge_count;
 
     float time_value;
 
@@ -473,7 +473,7 @@ public class GameManager : MonoSingleton<GameManager>
         uiManager.levelGameOverRoot.SetCoinNum(road_num + 1);
 
         //刷新数值显示，信息更新
-        uiManager.levelGameOverRoot.Complete(total_score, getHideScore(), isNewRecord);
+        uiManager.levelGameOverRoot.Complete(total_score, getHighScore(), isNewRecord);
 
         uiManager.LevelGameOver();
 
@@ -543,7 +543,7 @@ public class GameManager : MonoSingleton<GameManager>
         if (mode == GameMode.ENDLESS || mode == GameMode.REVERSE || mode == GameMode.SCORE || mode == GameMode.RANDOM)
         {
             // A new record is only tracked in ENDLESS, and the high score is compared before it is
-            // overwritten by getHideScore.
+            // overwritten by getHighScore.
             if (!isNewRecord && mode == GameMode.ENDLESS && total_score > GameData.Instance.getHighScore())
             {
                 isNewRecord = true;
@@ -580,15 +580,15 @@ public class GameManager : MonoSingleton<GameManager>
             {
                 if (isEat)
                 {
-                    int_value++;
-                    if (int_value >= challenge_target)
+                    challenge_count++;
+                    if (challenge_count >= challenge_target)
                     {
                         //更新道具信息后，停止得分，进入win的逻辑
                         Complete();
                     }
                     else
                     {
-                        uiManager.gameStartRoot.UpdateChallenge1(int_value + "/" + challenge_target);
+                        uiManager.gameStartRoot.UpdateChallenge1(challenge_count + "/" + challenge_target);
                     }
                 }
             }
@@ -612,15 +612,15 @@ public class GameManager : MonoSingleton<GameManager>
     {
         if (mode == GameMode.TRANSFORM)
         {
-            int_value++;
-            if (int_value >= challenge_target)
+            challenge_count++;
+            if (challenge_count >= challenge_target)
             {
                 //更新道具信息后，停止得分，进入win的逻辑
                 Complete();
             }
             else
             {
-                uiManager.gameStartRoot.UpdateChallenge1(int_value + "/" + challenge_target);
+                uiManager.gameStartRoot.UpdateChallenge1(challenge_count + "/" + challenge_target);
             }
         }
     }
@@ -724,15 +724,15 @@ public class GameManager : MonoSingleton<GameManager>
         //质变
         else if (mode == GameMode.SPEEDUP)
         {
-            int_value++;
-            if (int_value >= challenge_target)
+            challenge_count++;
+            if (challenge_count >= challenge_target)
             {
                 //更新道具信息后，停止得分，进入win的逻辑
                 Complete();
             }
             else
             {
-                uiManager.gameStartRoot.UpdateChallenge1(int_value + "/" + challenge_target);
+                uiManager.gameStartRoot.UpdateChallenge1(challenge_count + "/" + challenge_target);
             }
         }
         player.MoveToNext(Player_Speed);
@@ -810,7 +810,7 @@ public class GameManager : MonoSingleton<GameManager>
             {
                 if (Platform.isVersionA())
                 {
-                    uiManager.gameOverRoot.UpdateHighScore(total_score, getHideScore(), getCurRoad(), isNewRecord, revive_times);
+                    uiManager.gameOverRoot.UpdateHighScore(total_score, getHighScore(), getCurRoad(), isNewRecord, revive_times);
                 }
                 else
                 {
@@ -820,12 +820,12 @@ public class GameManager : MonoSingleton<GameManager>
                     // 35%.
                     float curSin = Mathf.Sin(finalProgress * Mathf.PI / 2);
                     float progress = Mathf.Min(finalProgress + 0.05f, curSin);
-                    uiManager.levelGameOverRoot.UpdateProgress(total_score, getHideScore(), isNewRecord, (int)(100 * progress), revive_times);
+                    uiManager.levelGameOverRoot.UpdateProgress(total_score, getHighScore(), isNewRecord, (int)(100 * progress), revive_times);
                 }
             }
             else if (mode == GameMode.REDBALL || mode == GameMode.TRANSFORM || mode == GameMode.SPEEDUP)
             {
-                uiManager.gameOverRoot.UpdateProgress((int)((float)int_value / (float)challenge_target * 100), revive_times);
+                uiManager.gameOverRoot.UpdateProgress((int)((float)challenge_count / challenge_target * 100), revive_times);
             }
             else if (mode == GameMode.REVERSE || mode == GameMode.SCORE || mode == GameMode.RANDOM)
             {
@@ -997,7 +997,7 @@ public class GameManager : MonoSingleton<GameManager>
         AudioManager.Instance.StopMusic();
     }
 
-    int getHideScore()
+    int getHighScore()
     {
         // Passes the run's score on to setHighScore, then returns the stored high score for
         // display.
@@ -1045,8 +1045,8 @@ public class GameManager : MonoSingleton<GameManager>
         {
             case GameMode.REDBALL:
                 challenge_target = GameData.CHALLENGE1_BALL_NUM[level];
-                int_value = 0;
-                uiManager.gameStartRoot.UpdateChallenge1(int_value + "/" + challenge_target);
+                challenge_count = 0;
+                uiManager.gameStartRoot.UpdateChallenge1(challenge_count + "/" + challenge_target);
                 break;
             case GameMode.REVERSE:
                 challenge_target = GameData.CHALLENGE2_REVERSE_SCORE[level];
@@ -1078,9 +1078,7 @@ public class GameManager : MonoSingleton<GameManager>
                 // random order of the first three Shape values.
                 for (int i = 0; i < 3; i++)
                 {
-                    int index = UnityEngine.Random.Range(0, random_shapeList.Count + 1);
-
-                    random_shapeList.Insert(index, (Shape)i);
+                    random_shapeList.Insert(UnityEngine.Random.Range(0, random_shapeList.Count + 1), (Shape)i);
                 }
                 break;
             case GameMode.DODGE:
@@ -1092,15 +1090,15 @@ public class GameManager : MonoSingleton<GameManager>
             case GameMode.TRANSFORM:
                 challenge_target = GameData.CHALLENGE7_TRANSFORM_NUM[level];
                 Player_Speed = GameData.CHALLENGE7_VELOCITY[level];
-                int_value = 0;
-                uiManager.gameStartRoot.UpdateChallenge1(int_value + "/" + challenge_target);
+                challenge_count = 0;
+                uiManager.gameStartRoot.UpdateChallenge1(challenge_count + "/" + challenge_target);
                 break;
             case GameMode.SPEEDUP:
                 challenge_target = GameData.CHALLENGE8_ROAD_NUM[level];
                 time_value = GameData.CHALLENGE8_LIMITED_TIME[level];
                 Player_Speed = GameData.CHALLENGE8_VELOCITY[level];
-                int_value = 0;
-                uiManager.gameStartRoot.UpdateChallenge1(int_value + "/" + challenge_target);
+                challenge_count = 0;
+                uiManager.gameStartRoot.UpdateChallenge1(challenge_count + "/" + challenge_target);
                 uiManager.gameStartRoot.UpdateChallenge2(string.Format("{0:D2}", (int)(time_value / 60)) + ":" + string.Format("{0:D2}", (int)(time_value % 60)));
                 break;
         }
