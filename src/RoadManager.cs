@@ -58,28 +58,28 @@ public class RoadManager : MonoSingleton<RoadManager> {
 	void Awake() {
 		instantiate_roads1 = new SplineComputer[roads1.Length];
 		for (int i = 0; i < roads1.Length; i++) {
-			SplineComputer spline = (SplineComputer)Instantiate(roads1 [i]);
+			SplineComputer spline = Instantiate(roads1 [i]);
 			spline.gameObject.SetActive(false);
 
 			instantiate_roads1 [i] = spline;
 		}
 		instantiate_roads2 = new SplineComputer[roads2.Length];
 		for (int i = 0; i < roads2.Length; i++) {
-			SplineComputer spline = (SplineComputer)Instantiate(roads2 [i]);
+			SplineComputer spline = Instantiate(roads2 [i]);
 			spline.gameObject.SetActive(false);
 
 			instantiate_roads2 [i] = spline;
 		}
 		instantiate_roads3 = new SplineComputer[roads3.Length];
 		for (int i = 0; i < roads3.Length; i++) {
-			SplineComputer spline = (SplineComputer)Instantiate(roads3 [i]);
+			SplineComputer spline = Instantiate(roads3 [i]);
 			spline.gameObject.SetActive(false);
 
 			instantiate_roads3 [i] = spline;
 		}
 		instantiate_roads4 = new SplineComputer[roads4.Length];
 		for (int i = 0; i < roads4.Length; i++) {
-			SplineComputer spline = (SplineComputer)Instantiate(roads4 [i]);
+			SplineComputer spline = Instantiate(roads4 [i]);
 			spline.gameObject.SetActive(false);
 
 			instantiate_roads4 [i] = spline;
@@ -87,7 +87,7 @@ public class RoadManager : MonoSingleton<RoadManager> {
 		instantiate_roads5 = new SplineComputer[roads5.Length];
 		for (int i = 0; i < roads5.Length; i++) {
 
-			SplineComputer spline = (SplineComputer)Instantiate(roads5 [i]);
+			SplineComputer spline = Instantiate(roads5 [i]);
 			spline.gameObject.SetActive(false);
 
 			instantiate_roads5 [i] = spline;
@@ -102,7 +102,7 @@ public class RoadManager : MonoSingleton<RoadManager> {
 		instantiate_spe_roads = new SplineComputer[spe_roads.Length];
 
 		for (int i = 0; i < instantiate_spe_roads.Length; i++) {
-			SplineComputer spline = (SplineComputer)Instantiate(spe_roads [i]);
+			SplineComputer spline = Instantiate(spe_roads [i]);
 			spline.gameObject.SetActive(false);
 
 			instantiate_spe_roads [i] = spline;
@@ -120,12 +120,12 @@ public class RoadManager : MonoSingleton<RoadManager> {
 		// 2 and 3.
 		instantiate_mode_score_roads = new SplineComputer[mode_score_roads.Length * 2];
 		for (int i = 0; i < instantiate_mode_score_roads.Length; i += 2) {
-			SplineComputer spline = (SplineComputer)Instantiate(mode_score_roads [i / 2]);
+			SplineComputer spline = Instantiate(mode_score_roads [i / 2]);
 			spline.gameObject.SetActive(false);
 
 			instantiate_mode_score_roads [i] = spline;
 				
-			SplineComputer spline2 = (SplineComputer)Instantiate(mode_score_roads [i / 2]);
+			SplineComputer spline2 = Instantiate(mode_score_roads [i / 2]);
 			spline2.gameObject.SetActive(false);
 
 			instantiate_mode_score_roads [i+1] = spline2;
@@ -134,13 +134,13 @@ public class RoadManager : MonoSingleton<RoadManager> {
 
 		instantiate_mode_random_roads = new SplineComputer[mode_random_roads.Length * 2];
 		for (int i = 0; i < instantiate_mode_random_roads.Length; i += 2) {
-			SplineComputer spline = (SplineComputer)Instantiate(mode_random_roads [i / 2]);
+			SplineComputer spline = Instantiate(mode_random_roads [i / 2]);
 			spline.gameObject.SetActive(false);
 
 			instantiate_mode_random_roads [i] = spline;
 
 
-			SplineComputer spline2 = (SplineComputer)Instantiate(mode_random_roads [i / 2]);
+			SplineComputer spline2 = Instantiate(mode_random_roads [i / 2]);
 			spline2.gameObject.SetActive(false);
 
 			instantiate_mode_random_roads [i+1] = spline2;
@@ -149,13 +149,13 @@ public class RoadManager : MonoSingleton<RoadManager> {
 
 		instantiate_mode_dodge_roads = new SplineComputer[mode_dodge_roads.Length * 2];
 		for (int i = 0; i < instantiate_mode_dodge_roads.Length; i += 2) {
-			SplineComputer spline = (SplineComputer)Instantiate(mode_dodge_roads [i / 2]);
+			SplineComputer spline = Instantiate(mode_dodge_roads [i / 2]);
 			spline.gameObject.SetActive(false);
 
 			instantiate_mode_dodge_roads [i] = spline;
 
 
-			SplineComputer spline2 = (SplineComputer)Instantiate(mode_dodge_roads [i / 2]);
+			SplineComputer spline2 = Instantiate(mode_dodge_roads [i / 2]);
 			spline2.gameObject.SetActive(false);
 
 			instantiate_mode_dodge_roads [i+1] = spline2;
@@ -164,13 +164,13 @@ public class RoadManager : MonoSingleton<RoadManager> {
 
 		instantiate_mode_transform_roads = new SplineComputer[mode_transform_roads.Length * 2];
 		for (int i = 0; i < instantiate_mode_transform_roads.Length; i += 2) {
-			SplineComputer spline = (SplineComputer)Instantiate(mode_transform_roads [i / 2]);
+			SplineComputer spline = Instantiate(mode_transform_roads [i / 2]);
 			spline.gameObject.SetActive(false);
 
 			instantiate_mode_transform_roads [i] = spline;
 
 
-			SplineComputer spline2 = (SplineComputer)Instantiate(mode_transform_roads [i / 2]);
+			SplineComputer spline2 = Instantiate(mode_transform_roads [i / 2]);
 			spline2.gameObject.SetActive(false);
 
 			instantiate_mode_transform_roads [i+1] = spline2;
@@ -178,13 +178,13 @@ public class RoadManager : MonoSingleton<RoadManager> {
 
 		instantiate_mode_speedup_roads = new SplineComputer[mode_speedup_roads.Length * 2];
 		for (int i = 0; i < instantiate_mode_speedup_roads.Length; i += 2) {
-			SplineComputer spline = (SplineComputer)Instantiate(mode_speedup_roads [i / 2]);
+			SplineComputer spline = Instantiate(mode_speedup_roads [i / 2]);
 			spline.gameObject.SetActive(false);
 
 			instantiate_mode_speedup_roads [i] = spline;
 
 
-			SplineComputer spline2 = (SplineComputer)Instantiate(mode_speedup_roads [i / 2]);
+			SplineComputer spline2 = Instantiate(mode_speedup_roads [i / 2]);
 			spline2.gameObject.SetActive(false);
 
 			instantiate_mode_speedup_roads [i+1] = spline2;
