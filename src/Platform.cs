@@ -319,7 +319,7 @@ public class Platform : MonoBehaviour
         DateTime time = System.DateTime.Now;
         time = time.ToUniversalTime();
 
-        return time.Ticks / 10000000;
+        return time.Ticks / TimeSpan.TicksPerSecond;
     }
 
     public static void Rating()
@@ -349,9 +349,7 @@ public class Platform : MonoBehaviour
         Debug.Log("platform CheckNetworkAccess");
         if (currentActivity != null)
         {
-            bool result = currentActivity.Call<bool>("CheckNetworkAccess");
-
-            return result;
+            return currentActivity.Call<bool>("CheckNetworkAccess");
         }
         return true;
     }
@@ -614,7 +612,7 @@ public class Platform : MonoBehaviour
         DateTime time = System.DateTime.Now;
         time = time.ToUniversalTime();
 
-        return (int)((time.Ticks - 621355968000000000) / 10000000 / 3600 / 24);
+        return (int)((time.Ticks - 621355968000000000) / TimeSpan.TicksPerSecond / 3600 / 24);
     }
 
     public static bool isVersionA()
