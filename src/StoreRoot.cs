@@ -210,25 +210,24 @@ public class StoreRoot : BaseRoot {
         float item_width2 = this.item_width;
         float trans_width = 50;
 
-        Vector3 in_position2 = wheelsGroup.transform.localPosition;
         // Wraps the scroll offset into one cycle of N*126, then shifts it into [-50, N*126-50),
         // because C# % keeps the sign of the left operand. With 10 items, x = 100 gives -100, then
         // +1260 = 1160. That is 26 from item 9's slot at 1134, so item 9 becomes centered when the
         // player scrolls left past item 0.
-        float offset2 = -in_position2.x % (wheels.Length * item_width2);
+        float offset2 = -wheelsGroup.transform.localPosition.x % (wheels.Length * item_width2);
         while (offset2 < -trans_width) offset2 += wheels.Length * item_width2;
         while (offset2 >= wheels.Length * item_width2 - trans_width) offset2 -= wheels.Length * item_width2;
 
         for (int i = 0; i < wheels.Length; i++) {
-            float posi2 = Mathf.Abs(offset2 - i * item_width2);
+            float posi = Mathf.Abs(offset2 - i * item_width2);
             // p is 1 at a slot's center and falls to 0 at 50 units away. Slots are 126 apart, so
             // at most one item has p > 0. In the 26-unit gap between two zones none does, and
             // show_wheel_num keeps the last item.
-            float p2 = Mathf.InverseLerp(trans_width, 0, posi2);
+            float p = Mathf.InverseLerp(trans_width, 0, posi);
 
             // Fires only when a different item enters its center zone, so UpdateWheel and the
             // click sound run once per change, not every frame.
-            if (p2 > 0 && show_wheel_num != i) {
+            if (p > 0 && show_wheel_num != i) {
                 wheelsBottom[show_wheel_num].depth = 2;
                 wheelsSprite[show_wheel_num].depth = 3;
                 wheelsCover[show_wheel_num].depth = 4;
@@ -246,9 +245,9 @@ public class StoreRoot : BaseRoot {
 
             // The centered wheel grows from 0.8 to 1.1 and lifts 20 units. For example, 25 units
             // off center gives p = 0.5, scale 0.95 and y 10.
-            wheels[i].transform.localScale = new Vector3(0.8f + 0.3f * p2, 0.8f + 0.3f * p2, 1);
+            wheels[i].transform.localScale = new Vector3(0.8f + 0.3f * p, 0.8f + 0.3f * p, 1);
             Vector3 new_position = wheels[i].transform.localPosition;
-            new_position.y = 20 * p2;
+            new_position.y = 20 * p;
             wheels[i].transform.localPosition = new_position;
         }
 
