@@ -97,10 +97,10 @@ public class GuideLine : MonoBehaviour {
 
 		for (int segments = 0; segments < lineSegmentPositions.Length; segments++)
 		{
-			Vector3 tmp = lineSegmentRights[segments] * width;
-			verticesArray[segments * 2 ] = lineSegmentPositions[segments] + tmp;
+			Vector3 right = lineSegmentRights[segments] * width;
+			verticesArray[segments * 2 ] = lineSegmentPositions[segments] + right;
 			normalsArray[segments * 2 ] = lineSegmentUps[segments];
-			verticesArray[segments * 2 + 1] = lineSegmentPositions[segments] - tmp;
+			verticesArray[segments * 2 + 1] = lineSegmentPositions[segments] - right;
 			normalsArray[segments * 2 + 1] = lineSegmentUps[segments];
 		}
 
@@ -170,10 +170,10 @@ public class GuideLine : MonoBehaviour {
 		for (int segments = 0; segments < lineSegmentPositions.Length; segments++)
 		{
 			
-			Vector3 tmp = lineSegmentRights[segments] * width;
-			verticesArray[segments * 2 ] = lineSegmentPositions[segments] + tmp;
+			Vector3 right = lineSegmentRights[segments] * width;
+			verticesArray[segments * 2 ] = lineSegmentPositions[segments] + right;
 			normalsArray[segments * 2 ] = lineSegmentUps[segments];
-			verticesArray[segments * 2 + 1] = lineSegmentPositions[segments] - tmp;
+			verticesArray[segments * 2 + 1] = lineSegmentPositions[segments] - right;
 			normalsArray[segments * 2 + 1] = lineSegmentUps[segments];
 
 			sum_distance_tmp += segments == 0 ? 0 : Vector3.Distance (lineSegmentPositions [segments], lineSegmentPositions [segments - 1]);
@@ -321,15 +321,15 @@ public class GuideLine : MonoBehaviour {
 					obstacleArray [index].Add (gates[i]);
 				}
 			} else {
-				MonoBehaviour transform = obstacleList[index].GetComponentInChildren<PutTransform> ();
-				if (transform != null) {
-					obstacleArray [index].Add (transform);
+				MonoBehaviour obstacle = obstacleList[index].GetComponentInChildren<PutTransform> ();
+				if (obstacle != null) {
+					obstacleArray [index].Add (obstacle);
 				} else {
-					transform = obstacleList [index].GetComponentInChildren<PutDoor> ();
-					if (transform == null) {
-						transform = obstacleList [index].transform.GetChild (0).gameObject.AddComponent<PutDoor> ();
+					obstacle = obstacleList [index].GetComponentInChildren<PutDoor> ();
+					if (obstacle == null) {
+						obstacle = obstacleList [index].transform.GetChild (0).gameObject.AddComponent<PutDoor> ();
 					}
-					obstacleArray [index].Add (transform);
+					obstacleArray [index].Add (obstacle);
 				}
 			}
 		}
@@ -375,8 +375,7 @@ public class GuideLine : MonoBehaviour {
 							gate_offset [gate] = putGate.transform.localPosition.x;
 							break;
 						} else {
-							float offsetX = putGate.transform.localPosition.x;
-							if (offsetX > 0) {
+							if (putGate.transform.localPosition.x > 0) {
 								gate_offset [gate] = putGate.transform.localPosition.x - road_width;
 							} else {
 								gate_offset [gate] = putGate.transform.localPosition.x + road_width;
@@ -431,7 +430,7 @@ public class GuideLine : MonoBehaviour {
 					if (time < oldTime + 1) {
 						// This runs 1/(oldTime+1) up to 1. With oldTime 3 it gives 0.25, 0.5,
 						// 0.75, 1, reaching the gate offset on the last sample before the gate.
-						float tmpValue = (float)(time + 1f) / (oldTime + 1f);
+						float tmpValue = (time + 1f) / (oldTime + 1f);
 //							イージングを用いてSmoothStepを作出
 						float tmpTarget = Mathf.SmoothStep (0f, 1f, tmpValue);
 

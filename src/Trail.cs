@@ -189,14 +189,14 @@ public class Trail : MonoBehaviour {
     }
 
     private void UpdateMesh(Vector3[] lineSegmentPositions, Vector3[] lineSegmentRights, Vector3[] lineSegmentUps) {
-        float disatnce = 0;
+        float distance = 0;
         // Scrolls the texture. The offset falls by deltaTime * spread * move_speed and wraps back
         // by one spread when it goes negative.
         sum_distance -= Time.deltaTime * spread * move_speed;
         if (sum_distance < 0) {
             sum_distance += spread;
         }
-        disatnce += sum_distance;
+        distance += sum_distance;
 
         for (int i = 0; i < lineSegmentPositions.Length; i++) {
             Vector3 right = lineSegmentRights[i] * width;
@@ -208,10 +208,10 @@ public class Trail : MonoBehaviour {
 
             // V is (offset + distance from the head) / spread, so the texture repeats once per
             // spread. Example: with spread 10, offset 2.5 and a point 5 units back, V is 0.75.
-            disatnce += (i == 0) ? 0 : Vector3.Distance(lineSegmentPositions[i], lineSegmentPositions[i - 1]);
+            distance += (i == 0) ? 0 : Vector3.Distance(lineSegmentPositions[i], lineSegmentPositions[i - 1]);
 
-            uvArray[i * 2] = new Vector2(0, disatnce / spread);
-            uvArray[i * 2 + 1] = new Vector2(1, disatnce / spread);
+            uvArray[i * 2] = new Vector2(0, distance / spread);
+            uvArray[i * 2 + 1] = new Vector2(1, distance / spread);
         }
 
         mesh.vertices = verticesArray;
