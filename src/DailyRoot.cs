@@ -274,9 +274,9 @@ public class DailyRoot : BasePopRoot
 											  // Gem count shown is bumped by one per arriving
 											  // sprite; the label must hold a plain integer or
 											  // Parse throws.
-											  int temp = int.Parse(diamondLabel.text);
-											  temp++;
-											  diamondLabel.text = temp + "";
+											  int diamondNumber = int.Parse(diamondLabel.text);
+											  diamondNumber++;
+											  diamondLabel.text = diamondNumber + "";
 											  diamondSprite.transform.localScale = new Vector3(1.2f, 1.2f, 1);
 											  AudioManager.Instance.PlaySound(ResourceManager.Instance.sound_gem);
 										  })

@@ -223,9 +223,9 @@ public class GameOverRoot : BaseRoot
                                               {
                                                   coins = null;
                                               }
-                                              int temp = int.Parse(coinLabel.text);
-                                              temp++;
-                                              coinLabel.text = temp + "";
+                                              int coinNumber = int.Parse(coinLabel.text);
+                                              coinNumber++;
+                                              coinLabel.text = coinNumber + "";
                                               coinSprite.transform.localScale = new Vector3(1.2f, 1.2f, 1);
                                               AudioManager.Instance.PlaySound(ResourceManager.Instance.sound_gem);
 

@@ -186,10 +186,10 @@ public class GameStartRoot : BaseRoot
 	}
 
 	public void Revive(){
-		GameMode getmode = GameManager.Instance.getGameMode();
-		if(GameMode.ENDLESS == getmode){
+		GameMode mode = GameManager.Instance.getGameMode();
+		if(GameMode.ENDLESS == mode){
 			totalScoreLabel.gameObject.SetActive(true);
-		}else if(GameMode.REDBALL == getmode){
+		}else if(GameMode.REDBALL == mode){
 			challengeLabel1.gameObject.SetActive(true);
 		}
 	}
