@@ -89,9 +89,8 @@ public class Gate : MonoBehaviour
                     seq = null;
                 }
                 seq = DOTween.Sequence();
-                Tweener twe = transform.parent.DOLocalMoveX(endx, time)
-                        .SetEase(Ease.Linear);
-                seq.Append(twe);
+                seq.Append(transform.parent.DOLocalMoveX(endx, time)
+                        .SetEase(Ease.Linear));
                 seq.AppendCallback(
                     () =>
                     {

@@ -55,8 +55,7 @@ public class ObjectManager : MonoSingleton<ObjectManager>
         // The data argument is ignored, so every gate is a copy of the same prefab. GetComponent
         // yields null if that prefab has no Gate.
         GameObject go = Instantiate(ResourceManager.Instance.gate) as GameObject;
-        Gate script = go.GetComponent<Gate>();
-        return script;
+        return go.GetComponent<Gate>();
     }
 
     void destroyGate(Gate gate)
@@ -71,8 +70,7 @@ public class ObjectManager : MonoSingleton<ObjectManager>
     GameObject createThrough(object data)
     {
         // Through pieces need no script, so this pool hands out the bare GameObject.
-        GameObject go = Instantiate(ResourceManager.Instance.through) as GameObject;
-        return go;
+        return Instantiate(ResourceManager.Instance.through) as GameObject;
     }
 
     void destroyThrough(GameObject through)
@@ -83,8 +81,7 @@ public class ObjectManager : MonoSingleton<ObjectManager>
     TransformSet createTransformSet(object data)
     {
         GameObject go = Instantiate(ResourceManager.Instance.transform_set) as GameObject;
-        TransformSet transformSet = go.GetComponent<TransformSet>();
-        return transformSet;
+        return go.GetComponent<TransformSet>();
     }
 
     void destroyTransformSet(TransformSet transformSet)
@@ -96,8 +93,7 @@ public class ObjectManager : MonoSingleton<ObjectManager>
     Door createDoor(object data)
     {
         GameObject go = Instantiate(ResourceManager.Instance.door) as GameObject;
-        Door script = go.GetComponent<Door>();
-        return script;
+        return go.GetComponent<Door>();
     }
 
     void destroyDoor(Door door)
@@ -109,8 +105,7 @@ public class ObjectManager : MonoSingleton<ObjectManager>
     JumpSet createJumpSet(object data)
     {
         GameObject go = Instantiate(ResourceManager.Instance.jump_set) as GameObject;
-        JumpSet set = go.GetComponent<JumpSet>();
-        return set;
+        return go.GetComponent<JumpSet>();
     }
 
     void destroyJumpSet(JumpSet jumpSet)
@@ -122,8 +117,7 @@ public class ObjectManager : MonoSingleton<ObjectManager>
     SpeedUpSet createSpeedUpSet(object data)
     {
         GameObject go = Instantiate(ResourceManager.Instance.speed_up_set) as GameObject;
-        SpeedUpSet set = go.GetComponent<SpeedUpSet>();
-        return set;
+        return go.GetComponent<SpeedUpSet>();
     }
 
     void destroySpeedUpSet(SpeedUpSet speedUpSet)
@@ -134,8 +128,7 @@ public class ObjectManager : MonoSingleton<ObjectManager>
 
     GameObject createChannel(object data)
     {
-        GameObject chanel = Instantiate(ResourceManager.Instance.channel) as GameObject;
-        return chanel;
+        return Instantiate(ResourceManager.Instance.channel) as GameObject;
     }
 
     void destroyChannel(GameObject channel)
@@ -146,8 +139,7 @@ public class ObjectManager : MonoSingleton<ObjectManager>
 
     GameObject createSingleBuilding(object data)
     {
-        GameObject building = Instantiate(ResourceManager.Instance.single_building) as GameObject;
-        return building;
+        return Instantiate(ResourceManager.Instance.single_building) as GameObject;
     }
 
     void destroySingleBuilding(GameObject building)
