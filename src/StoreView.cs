@@ -50,11 +50,11 @@ public class StoreView : MonoBehaviour {
 
 			// The trail sits under its own empty wrapper, and ChangeTrail destroys that wrapper
 			// along with it.
-			GameObject tmpObject = new GameObject ();
-			trail.transform.parent = tmpObject.transform;
-			tmpObject.transform.parent = ball_parent.transform;
-			tmpObject.transform.localPosition = Vector3.zero;
-			tmpObject.transform.localEulerAngles = Vector3.zero;
+			GameObject trailWrapper = new GameObject ();
+			trail.transform.parent = trailWrapper.transform;
+			trailWrapper.transform.parent = ball_parent.transform;
+			trailWrapper.transform.localPosition = Vector3.zero;
+			trailWrapper.transform.localEulerAngles = Vector3.zero;
 
 			tail.SetActive (false);
 		} else {
@@ -69,9 +69,9 @@ public class StoreView : MonoBehaviour {
 
 		// Puts buildings2 50 units ahead of buildings1 so the two blocks take turns across the
 		// 100-unit loop in Update.
-		Vector3 temp = buildings2.transform.position;
-		temp.z += 50f;
-		buildings2.transform.position = temp;
+		Vector3 buildings2Position = buildings2.transform.position;
+		buildings2Position.z += 50f;
+		buildings2.transform.position = buildings2Position;
 
 	}
 
@@ -87,45 +87,45 @@ public class StoreView : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		Vector2 temp = roadMaterial.mainTextureOffset;
+		Vector2 roadOffset = roadMaterial.mainTextureOffset;
 
 		float x = Time.deltaTime * -1f;
-		temp += new Vector2 (x, 0);
+		roadOffset += new Vector2 (x, 0);
 		// Keeps the road offset in [0, 1) while it falls by 1 per second.
-		if (temp.x < 0) {
-			temp += new Vector2 (1f, 0f);
+		if (roadOffset.x < 0) {
+			roadOffset += new Vector2 (1f, 0f);
 		}
 
-		roadMaterial.mainTextureOffset = temp;
+		roadMaterial.mainTextureOffset = roadOffset;
 
 		if (tail.activeSelf) {
-			Vector2 temp2 = tailMaterial.mainTextureOffset;
-			temp2 -= new Vector2 (0, x);
-			if (temp2.y >= 1f) {
-				temp2 += new Vector2 (0, -1f);
+			Vector2 tailOffset = tailMaterial.mainTextureOffset;
+			tailOffset -= new Vector2 (0, x);
+			if (tailOffset.y >= 1f) {
+				tailOffset += new Vector2 (0, -1f);
 			}
-			tailMaterial.mainTextureOffset = temp2;
+			tailMaterial.mainTextureOffset = tailOffset;
 		}
 
-		Vector3 temp3 = buildings1.transform.position;
+		Vector3 buildings1Position = buildings1.transform.position;
 
-		temp3.z += x * 20f;
+		buildings1Position.z += x * 20f;
 		// Both blocks move 20 units per second and jump from -50 to 50.
-		if (temp3.z <= -50f) {
-			temp3.z = 50f;
+		if (buildings1Position.z <= -50f) {
+			buildings1Position.z = 50f;
 		}
 
-		buildings1.transform.position = temp3;
+		buildings1.transform.position = buildings1Position;
 
 
-		Vector3 temp4 = buildings2.transform.position;
+		Vector3 buildings2Position = buildings2.transform.position;
 
-		temp4.z += x * 20f;
-		if (temp4.z <= -50f) {
-			temp4.z = 50f;
+		buildings2Position.z += x * 20f;
+		if (buildings2Position.z <= -50f) {
+			buildings2Position.z = 50f;
 		}
 
-		buildings2.transform.position = temp4;
+		buildings2.transform.position = buildings2Position;
 	}
 
 	public void Init() {
@@ -162,12 +162,12 @@ public class StoreView : MonoBehaviour {
 	public void ChangeTrail(int trail_num) {
 
 		if (trail != null) {
-			Transform del_tr = trail.transform.parent;
+			Transform oldWrapper = trail.transform.parent;
 			trail.transform.parent = null;
 			Destroy (trail);
 
-			del_tr.parent = null;
-			Destroy (del_tr.gameObject);
+			oldWrapper.parent = null;
+			Destroy (oldWrapper.gameObject);
 		}
 
 
@@ -180,11 +180,11 @@ public class StoreView : MonoBehaviour {
 				trail.GetComponentsInChildren<Transform> () [i].gameObject.layer = LayerMask.NameToLayer ("Store");
 			}
 
-			GameObject tmpObject = new GameObject ();
-			trail.transform.parent = tmpObject.transform;
-			tmpObject.transform.parent = ball_parent.transform;
-			tmpObject.transform.localPosition = Vector3.zero;
-			tmpObject.transform.localEulerAngles = Vector3.zero;
+			GameObject trailWrapper = new GameObject ();
+			trail.transform.parent = trailWrapper.transform;
+			trailWrapper.transform.parent = ball_parent.transform;
+			trailWrapper.transform.localPosition = Vector3.zero;
+			trailWrapper.transform.localEulerAngles = Vector3.zero;
 
 			tail.SetActive (false);
 
