@@ -17,11 +17,11 @@ public class FlurryManager {
 	public static string FIRST = "First";
 	public static string LEVEL = "Level";
 
-	public void Log(string string0, string string1){
+	public void Log(string title, string value){
 		// The first string serves as both category and event name.
-		Log (string0, string0, string1);
+		Log (title, title, value);
 	}
-	public void Log(string string0, string string1, string string2){
-		Platform.FlurryLogEventMap (string0, string1, string2);
+	public void Log(string title, string name, string value){
+		Platform.FlurryLogEventMap (title, name, value);
 	}
 }
