@@ -80,8 +80,7 @@ public class JumpSet : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
-            Player player = MonoSingleton<GameManager>.Instance.getPlayer();
-            player.stop();
+            MonoSingleton<GameManager>.Instance.getPlayer().stop();
 
             // Types 3 and 4 finish the level, and every other type leaves the switch road.
             if(type == 3 || type == 4)

@@ -39,7 +39,7 @@ public class LockedRoot : BasePopRoot
 		TrailSprite.spriteName = "UI_Customize_Trail" + string.Format("{0:D2}",trail_num+1);
 		UnlockConditionLabel.text = GameData.TRAIL_CONDITION[GameData.TRAIL_ORDER[trail_num]];
 		UnlockProgressLabel.text = GameData.Instance.getTrailProgressString (trail_num);
-		UnlockProgressBar.value = (float)GameData.Instance.getTrailProgressValue (trail_num);
+		UnlockProgressBar.value = GameData.Instance.getTrailProgressValue (trail_num);
 		MonoSingleton<ScreenManager>.Instance.ShowPop (this);
 
 	}

@@ -21,8 +21,7 @@ public class SpeedUpSet : MonoBehaviour {
 
     void OnTriggerEnter(Collider other) {
         if(other.CompareTag("Player") && !MonoSingleton<GameManager>.Instance.getGameOver() && !MonoSingleton<GameManager>.Instance.getPlayer().getInvincible()) {
-            var player = MonoSingleton<GameManager>.Instance.getPlayer();
-            player.SpeedUp();
+            MonoSingleton<GameManager>.Instance.getPlayer().SpeedUp();
             MonoSingleton<AudioManager>.Instance.Vibrate(AudioManager.Vibrate_Level.Vibrate_Medium);
         }
     }
