@@ -50,11 +50,11 @@ public class CameraController : MonoBehaviour
     {
         this.speed_effect.Play();
 
-        var t = Random.Range(2f, 5f);
+        var delay = Random.Range(2f, 5f);
 
         // Each call starts its own timer, so an earlier timer can stop an effect that a later call
         // restarted.
-        DOTween.Sequence().SetDelay(t)
+        DOTween.Sequence().SetDelay(delay)
             .AppendCallback(() =>
             {
                 this.speed_effect.Stop();

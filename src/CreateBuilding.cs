@@ -20,18 +20,18 @@ public class CreateBuilding : MonoBehaviour {
 		// Spawns building_num; the first half gets positive x, the rest negative, so 25..100
 		// becomes -100..-25.
 		for (int i = 0; i < building_num; i++) {
-			GameObject obj = MonoSingleton<ObjectManager>.Instance.singleBuildingPool.Get (null);
-			obj.SetActive (true);
-			obj.transform.parent = transform;
-			obj.transform.localPosition 
+			GameObject building = MonoSingleton<ObjectManager>.Instance.singleBuildingPool.Get (null);
+			building.SetActive (true);
+			building.transform.parent = transform;
+			building.transform.localPosition 
 				= new Vector3 (((i < building_num / 2) ? 1 : -1) * Random.Range (min_position.x, max_position.x),
 							   Random.Range (min_position.y, max_position.y),
 							   Random.Range (min_position.z, max_position.z));
 			float scale = Random.Range(min_scale, max_scale);
 			// Height is 0.5% over the uniform scale, e.g. scale 2 gives y 2.01.
-			obj.transform.localScale = new Vector3(scale, 1.005f * scale, scale);
-			obj.transform.localEulerAngles = Vector3.zero;
-			buildings.Add(obj);
+			building.transform.localScale = new Vector3(scale, 1.005f * scale, scale);
+			building.transform.localEulerAngles = Vector3.zero;
+			buildings.Add(building);
 		}
 	}
 

@@ -13,7 +13,7 @@ public class MySky : MonoBehaviour
     public UVDirection uvDirection;
     public float xSpeed;
     public float ySpeed;
-    private Material materail;
+    private Material material;
     private float preRealTime;
 
     // Use this for initialization
@@ -21,8 +21,8 @@ public class MySky : MonoBehaviour
     {
         // Renderer.material gives this object its own material instance, so other users of the
         // shared material are unaffected.
-        materail = renderer.material;
-        materail.mainTextureOffset = Vector2.zero;
+        material = renderer.material;
+        material.mainTextureOffset = Vector2.zero;
     }
 
     void OnEnable()
@@ -35,12 +35,12 @@ public class MySky : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float realDelta = Time.deltaTime;
+        float delta = Time.deltaTime;
         preRealTime = Time.realtimeSinceStartup;
         switch (uvDirection)
         {
             case UVDirection.X:
-                float x = materail.mainTextureOffset.x + xSpeed * realDelta;
+                float x = material.mainTextureOffset.x + xSpeed * delta;
                 // Wrapping by one whole tile keeps the offset within about -1..1 without a visible
                 // jump, since the texture repeats every unit; one step per frame assumes speed
                 // times delta stays below 1.
@@ -52,10 +52,10 @@ public class MySky : MonoBehaviour
                 {
                     x++;
                 }
-                materail.mainTextureOffset = new Vector2(x, materail.mainTextureOffset.y);
+                material.mainTextureOffset = new Vector2(x, material.mainTextureOffset.y);
                 break;
             case UVDirection.Y:
-                float y = materail.mainTextureOffset.y + ySpeed * realDelta;
+                float y = material.mainTextureOffset.y + ySpeed * delta;
                 if (y > 1)
                 {
                     y--;
@@ -64,12 +64,12 @@ public class MySky : MonoBehaviour
                 {
                     y++;
                 }
-                materail.mainTextureOffset = new Vector2(materail.mainTextureOffset.x, y);
+                material.mainTextureOffset = new Vector2(material.mainTextureOffset.x, y);
                 break;
             // Both axes wrap independently, so diagonal scrolling repeats the same way as the
             // single-axis cases.
             case UVDirection.XY:
-                float x1 = materail.mainTextureOffset.x + xSpeed * realDelta;
+                float x1 = material.mainTextureOffset.x + xSpeed * delta;
                 if (x1 > 1)
                 {
                     x1--;
@@ -78,7 +78,7 @@ public class MySky : MonoBehaviour
                 {
                     x1++;
                 }
-                float y1 = materail.mainTextureOffset.y + ySpeed * realDelta;
+                float y1 = material.mainTextureOffset.y + ySpeed * delta;
                 if (y1 > 1)
                 {
                     y1--;
@@ -87,7 +87,7 @@ public class MySky : MonoBehaviour
                 {
                     y1++;
                 }
-                materail.mainTextureOffset = new Vector2(x1, y1);
+                material.mainTextureOffset = new Vector2(x1, y1);
                 break;
         }
     }

@@ -20,17 +20,17 @@ public class Skin03 : Skin
     public override void ChangeShape(Shape shape)
     {
         // Fetched on every call, but materials are cached after the first.
-        MeshRenderer[] renderer = GetComponentsInChildren<MeshRenderer>();
+        MeshRenderer[] renderers = GetComponentsInChildren<MeshRenderer>();
 
         if (material1 == null)
         {
-            material1 = renderer[0].sharedMaterial;
+            material1 = renderers[0].sharedMaterial;
         }
 
         // With a single renderer, material2 stays null and every later use checks for that.
-        if (renderer.Length > 1 && material2 == null)
+        if (renderers.Length > 1 && material2 == null)
         {
-            material2 = renderer[1].sharedMaterial;
+            material2 = renderers[1].sharedMaterial;
         }
 
         // Only material1 is textured; a shape outside these four keeps the old texture.

@@ -5,7 +5,7 @@ public class WheelButton : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        UIDragScrollView uiUIDragScrollView = GetComponent<UIDragScrollView>();
+        UIDragScrollView dragScrollView = GetComponent<UIDragScrollView>();
 	}
 	
 	// Update is called once per frame
