@@ -9,7 +9,7 @@ using Xunit;
 namespace GameTests
 {
     /// <summary>
-    /// The rules the jobs rest on (issue #9): GameData, Platform's daily count, GameManager's
+    /// The rules the jobs rest on: GameData, Platform's daily count, GameManager's
     /// scoring, challenge and speed rules, AudioManager and SimplePool.
     /// </summary>
     public class RuleTests
